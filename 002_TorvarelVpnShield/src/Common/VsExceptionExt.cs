@@ -1,0 +1,68 @@
+using System.Globalization;
+
+namespace Torvarel.VpnShield.Common
+{
+    /// <summary>
+    /// Provides extension methods for VsException
+    /// </summary>
+    public static class VsExceptionExt
+    {
+        /// <summary>
+        /// Gets the formated message
+        /// </summary>
+        /// <param name="extensible">object that is implicitly passed into this method</param>
+        /// <returns>The formated message</returns>
+        public static string GetFormatedMessage(this VpnShield.Common.VsException extensible)
+        {
+            // Chooses a user message by error type. Any type without its own text falls back to
+            // the exception's own message.
+            switch (extensible.ErrorType)
+            {
+                case VsErrorType.LaunchTaskNotCreated:
+                    // A launch task error needs no entry, so it returns a fixed text with no
+                    // lookup.
+                    return VpnShield.Strings.ErrorCreateDelateLaunchTask;
+
+                default:
+                    {
+                        var EntryName = extensible.EntryName;
+
+                        // When the exception has no usable name, the name is taken from the cached
+                        // entry for EntryId.
+                        if (EntryName.IsNotValid())
+                        {
+                            var SourceEntry = VsServicesLocator.GetService<IDataService>().GetCachedEntry(extensible.EntryId);
+
+                            EntryName = SourceEntry.Name;
+                        }
+
+                        // Only these four types get an entry-specific template. Other types still
+                        // do the lookup above but then return Message.
+                        if (VsErrorType.CreateVpn == extensible.ErrorType)
+                        {
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotCreateVpnTpl, EntryName);
+                        }
+
+                        if (VsErrorType.DeleteVpn == extensible.ErrorType)
+                        {
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDelateVpnTpl, EntryName);
+                        }
+
+                        if (VsErrorType.ConnectVpn == extensible.ErrorType)
+                        {
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotConnectVpnTpl, EntryName);
+                        }
+
+                        if (VsErrorType.DisconnectVpn == extensible.ErrorType)
+                        {
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDisconnectVpnTpl, EntryName);
+                        }
+                    }
+
+                    break;
+            }
+
+            return extensible.Message;
+        }
+    }
+}
