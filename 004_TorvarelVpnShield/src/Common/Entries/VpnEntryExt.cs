@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Microsoft.Win32;
 using Torvarel.VpnShield.Common;
 using Torvarel.VpnShield.Common.Utility;
@@ -257,6 +258,94 @@ namespace Torvarel.VpnShield.Common.Entries
 
 
             SaveRawProperties(extensible.Name, rasEntry);
+        }
+
+        /// <summary>
+        /// An entry without an id or a name is not valid; neither is a missing one.
+        /// </summary>
+        public static bool IsNotValid(this VpnEntry extensible)
+        {
+            return extensible == null || extensible.Id == Guid.Empty || extensible.Name.IsNotValid();
+        }
+
+        /// <summary>
+        /// An entry that VPN Shield created from the subscription's servers.
+        /// </summary>
+        public static bool IsDefinedVpn(this VpnEntry extensible)
+        {
+            return VsServicesLocator.GetService<ISettingsService>().IsDefinedVpn(extensible.Id);
+        }
+
+        /// <summary>
+        /// The user's own entry: any entry VPN Shield did not create.
+        /// </summary>
+        public static bool IsCustomVpn(this VpnEntry extensible)
+        {
+            return !extensible.IsDefinedVpn();
+        }
+
+        /// <summary>
+        /// Dials the entry with its stored credential and keeps the connection handle; an entry
+        /// that is still connected is left as it is.
+        /// </summary>
+        public static void Connect(this VpnEntry extensible)
+        {
+            if (extensible.ConnectionHandle != null && extensible.IsConnectionActive())
+            {
+                return;
+            }
+
+            var credential = extensible.Credential;
+            if (credential == null)
+            {
+                credential = new VpnCredential();
+                credential.Load(extensible.Name, false);
+            }
+
+            var dialParams = default(RasDialParams);
+            dialParams.Init();
+            dialParams.szEntryName = extensible.Name;
+            dialParams.szUserName = credential.UserName;
+            dialParams.szPassword = credential.Password;
+
+            IntPtr handle;
+            var retVal = RasNativeMethods.RasDial(IntPtr.Zero, extensible.PhoneBook, ref dialParams, 0, IntPtr.Zero, out handle);
+            if (retVal != 0)
+            {
+                if (handle != IntPtr.Zero)
+                {
+                    RasNativeMethods.RasHangUp(new VsSafeHandle(handle));
+                }
+
+                throw RasHelper.TryCreateException(retVal, VsErrorType.ConnectVpn, extensible.Id, extensible.Name);
+            }
+
+            extensible.ConnectionHandle = new VsSafeHandle(handle);
+        }
+
+        /// <summary>
+        /// Hangs up the entry's connection and waits, up to three seconds, until RAS reports it
+        /// gone.
+        /// </summary>
+        public static void Disconnect(this VpnEntry extensible)
+        {
+            if (extensible.ConnectionHandle == null)
+            {
+                return;
+            }
+
+            var retVal = RasNativeMethods.RasHangUp(extensible.ConnectionHandle);
+            if (retVal != 0)
+            {
+                throw RasHelper.TryCreateException(retVal, VsErrorType.DisconnectVpn, extensible.Id, extensible.Name);
+            }
+
+            for (var attempt = 0; attempt < 30 && extensible.IsConnectionActive(); attempt++)
+            {
+                Thread.Sleep(100);
+            }
+
+            extensible.ConnectionHandle = null;
         }
 
         #region Raw Entry Objects

@@ -1,5 +1,4 @@
 using System;
-using Torvarel.VpnShield.Resources;
 
 namespace Torvarel.VpnShield.Common.Entries
 {

@@ -1,0 +1,7 @@
+namespace Torvarel.VpnShield.Common.Models
+{
+	public class Profile
+	{
+		public VpnServer[] Servers { get; set; }
+	}
+}
