@@ -1,10 +1,19 @@
 #!/usr/bin/env bash
-# Builds every project of VpnShield.slnx and runs all tests under Mono; the tests get an Xvfb
+# Builds every project of VpnShield.slnx and the Windows API stand-ins of stubs/, places the
+# stand-ins beside the built assemblies and runs all tests under Mono; the tests get an Xvfb
 # display of their own when DISPLAY is not set.
 set -euo pipefail
 cd "$(dirname "$0")"
 
 dotnet build VpnShield.slnx -c Release -nologo -v quiet
+
+mkdir -p stubs/bin
+for lib in rasapi32 wlanapi wininet user32 advapi32; do
+  gcc -shared -fPIC -O2 -o "stubs/bin/lib$lib.so" "stubs/$lib.c" -lpthread
+done
+for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
+  [ -d "$dir" ] && cp stubs/bin/*.so "$dir/"
+done
 
 packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')"
 runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
