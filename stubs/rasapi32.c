@@ -663,16 +663,15 @@ static void *signal_batch(void *arg)
 }
 
 /* Watches connections.txt, so dialling, hanging up and edits by hand are all noticed. */
+static pb_connection last[MAX_ITEMS];
+static int last_count;
+static long long stamp;
+
 static void *watch_connections(void *arg)
 {
-    static pb_connection last[MAX_ITEMS], now[MAX_ITEMS];
+    static pb_connection now[MAX_ITEMS];
     char path[4096];
     (void)arg;
-    vs_state_path("connections.txt", path, sizeof path);
-    pthread_mutex_lock(&lock);
-    int last_count = load_connections(last);
-    long long stamp = vs_file_stamp(path);
-    pthread_mutex_unlock(&lock);
     for (;;) {
         usleep(200000);
         vs_state_path("connections.txt", path, sizeof path);
@@ -714,7 +713,11 @@ DWORD RasConnectionNotificationW(void *connection, void *event, DWORD flags)
     registrations[registration_count].flags = flags;
     registration_count++;
     if (!watcher_started) {
+        char path[4096];
         watcher_started = 1;
+        vs_state_path("connections.txt", path, sizeof path);
+        last_count = load_connections(last);
+        stamp = vs_file_stamp(path);
         pthread_create(&watcher, NULL, watch_connections, NULL);
         pthread_detach(watcher);
     }

@@ -236,16 +236,15 @@ static void *send_batch(void *arg)
 }
 
 /* Compares each edit of wlan.txt with the state before it and notifies the differences. */
+static wifi_interface last[MAX_INTERFACES];
+static int last_count;
+static long long stamp;
+
 static void *watch_wifi(void *arg)
 {
-    static wifi_interface last[MAX_INTERFACES], now[MAX_INTERFACES];
+    static wifi_interface now[MAX_INTERFACES];
     char path[4096];
     (void)arg;
-    vs_state_path("wlan.txt", path, sizeof path);
-    pthread_mutex_lock(&lock);
-    int last_count = load_wifi(last);
-    long long stamp = vs_file_stamp(path);
-    pthread_mutex_unlock(&lock);
     for (;;) {
         usleep(200000);
         vs_state_path("wlan.txt", path, sizeof path);
@@ -306,7 +305,11 @@ DWORD WlanRegisterNotification(void *handle, DWORD source, int ignore_duplicate,
     callback_context = context;
     if (callback && !watcher_started) {
         pthread_t watcher;
+        char path[4096];
         watcher_started = 1;
+        vs_state_path("wlan.txt", path, sizeof path);
+        last_count = load_wifi(last);
+        stamp = vs_file_stamp(path);
         pthread_create(&watcher, NULL, watch_wifi, NULL);
         pthread_detach(watcher);
     }
