@@ -15,13 +15,18 @@ for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
   [ -d "$dir" ] && cp stubs/bin/*.so "$dir/"
 done
 
+# The tests run in the runner's own application domain (Windows Forms under Mono keeps to one),
+# so the runner gets the program's policy for exceptions in finalizers (see App.config).
 packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')"
-runner="$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe"
+runner=tests/Torvarel.VpnShield.Tests/bin/runner
+mkdir -p "$runner"
+cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* "$runner/"
+sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' "$runner/xunit.console.exe.config"
 tests=tests/Torvarel.VpnShield.Tests/bin/Release/net48/Torvarel.VpnShield.Tests.dll
 log="$(mktemp)"
 trap 'rm -f "$log"' EXIT
 
-run=(mono "$runner" "$tests" -noshadow -parallel none)
+run=(mono "$runner/xunit.console.exe" "$tests" -noshadow -noappdomain -parallel none)
 if [ -z "${DISPLAY:-}" ]; then
   run=(xvfb-run -a "${run[@]}")
 fi

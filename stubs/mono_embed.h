@@ -29,6 +29,15 @@ static int vs_mono_attach(void)
     return 1;
 }
 
+/* Ends the calling thread's attachment, before a thread of the stand-in ends. */
+static void vs_mono_detach(void)
+{
+    mono_fn0 current = (mono_fn0)vs_mono("mono_thread_current");
+    mono_fn1 detach = (mono_fn1)vs_mono("mono_thread_detach");
+    if (vs_mono_attach() && current && detach)
+        detach(current());
+}
+
 /* Finds a class in corlib (assembly NULL) or in a loaded assembly named by its simple name. */
 static void *vs_mono_class(const char *assembly, const char *name_space, const char *name)
 {

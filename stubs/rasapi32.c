@@ -4,6 +4,7 @@
  * edit both: removing a line of connections.txt drops that connection as if the far end went
  * away. Events given to RasConnectionNotification are signalled on each connect and disconnect. */
 #include <pthread.h>
+#include <time.h>
 #include <unistd.h>
 #include "stub_common.h"
 #include "mono_embed.h"
@@ -17,6 +18,8 @@
 #define ERROR_AUTHENTICATION_FAILURE 691
 #define RASCS_Connected 0x2000
 #define RASCN_Connection 1
+/* Dialling takes this long, as a real dial does. */
+#define DIAL_MILLISECONDS 1000
 #define RASCN_Disconnection 2
 #define RASCM_UserName 1
 #define RASCM_Password 2
@@ -543,7 +546,7 @@ DWORD RasEnumConnectionsW(RASCONNW *connections, DWORD *size, DWORD *count)
     return 0;
 }
 
-/* Connects at once; the server refuses a password other than the entry's ServerPassword. */
+/* Connects after a second; the server refuses a password other than the entry's ServerPassword. */
 DWORD RasDialW(void *extensions, const WCHAR *phonebook, const RASDIALPARAMSW *params, DWORD notifier_type, void *notifier, void **handle)
 {
     static pb_entry entries[MAX_ITEMS];
@@ -568,10 +571,15 @@ DWORD RasDialW(void *extensions, const WCHAR *phonebook, const RASDIALPARAMSW *p
         pthread_mutex_unlock(&lock);
         return ERROR_AUTHENTICATION_FAILURE;
     }
+    char name[257];
+    snprintf(name, sizeof name, "%s", entries[i].name);
+    pthread_mutex_unlock(&lock);
+    usleep(DIAL_MILLISECONDS * 1000);
+    pthread_mutex_lock(&lock);
     int c = load_connections(live);
     long next = 1000;
     for (int k = 0; k < c; k++) {
-        if (!strcasecmp(live[k].name, entries[i].name)) {
+        if (!strcasecmp(live[k].name, name)) {
             *handle = (void *)live[k].handle;
             pthread_mutex_unlock(&lock);
             return 0;
@@ -581,12 +589,37 @@ DWORD RasDialW(void *extensions, const WCHAR *phonebook, const RASDIALPARAMSW *p
     }
     if (c < MAX_ITEMS) {
         live[c].handle = next;
-        snprintf(live[c].name, sizeof live[c].name, "%s", entries[i].name);
+        snprintf(live[c].name, sizeof live[c].name, "%s", name);
         save_connections(live, c + 1);
         *handle = (void *)next;
     }
     pthread_mutex_unlock(&lock);
     return *handle ? 0 : ERROR_BUFFER_TOO_SMALL;
+}
+
+/* After a hang-up the connection is gone at once, but its handle stays valid for a second while
+   the port is released, as on Windows, where callers wait for RasGetConnectStatus to fail. */
+#define RELEASE_MILLISECONDS 1000
+#define RASCS_Disconnected 0x2001
+
+static struct {
+    long handle;
+    long long until;
+} releasing[64];
+
+static long long now_ms(void)
+{
+    struct timespec ts;
+    clock_gettime(CLOCK_MONOTONIC, &ts);
+    return (long long)ts.tv_sec * 1000 + ts.tv_nsec / 1000000;
+}
+
+static int is_releasing(long handle)
+{
+    for (int i = 0; i < 64; i++)
+        if (releasing[i].handle == handle && releasing[i].until > now_ms())
+            return 1;
+    return 0;
 }
 
 DWORD RasHangUpW(void *handle)
@@ -601,6 +634,13 @@ DWORD RasHangUpW(void *handle)
     }
     memmove(&live[i], &live[i + 1], (size_t)(n - i - 1) * sizeof live[0]);
     save_connections(live, n - 1);
+    for (int k = 0; k < 64; k++) {
+        if (releasing[k].until <= now_ms()) {
+            releasing[k].handle = (long)handle;
+            releasing[k].until = now_ms() + RELEASE_MILLISECONDS;
+            break;
+        }
+    }
     pthread_mutex_unlock(&lock);
     return 0;
 }
@@ -613,10 +653,11 @@ DWORD RasGetConnectStatusW(void *handle, RASCONNSTATUSW *status)
     pthread_mutex_lock(&lock);
     int n = load_connections(live);
     int i = find_connection(live, n, (long)handle);
+    int released = i < 0 && is_releasing((long)handle);
     pthread_mutex_unlock(&lock);
-    if (i < 0)
+    if (i < 0 && !released)
         return ERROR_INVALID_HANDLE;
-    status->rasconnstate = RASCS_Connected;
+    status->rasconnstate = released ? RASCS_Disconnected : RASCS_Connected;
     status->dwError = 0;
     return 0;
 }
@@ -659,6 +700,7 @@ static void *signal_batch(void *arg)
     event_batch *batch = arg;
     for (int i = 0; i < batch->count; i++)
         signal_event(batch->events[i]);
+    vs_mono_detach();
     return NULL;
 }
 

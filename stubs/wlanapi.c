@@ -8,6 +8,7 @@
 #include <pthread.h>
 #include <unistd.h>
 #include "stub_common.h"
+#include "mono_embed.h"
 
 #define MAX_INTERFACES 8
 #define MAX_NETWORKS 32
@@ -232,6 +233,7 @@ static void *send_batch(void *arg)
         if (cb)
             cb(&data, callback_context);
     }
+    vs_mono_detach();
     return NULL;
 }
 

@@ -5,11 +5,8 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using Torvarel.VpnShield.Common;
-using Torvarel.VpnShield.Common.Localization;
 using Torvarel.VpnShield.Common.Utility;
-using Torvarel.VpnShield.Common.Utility.Extensions;
 using Torvarel.VpnShield.Controls;
-using Torvarel.VpnShield.Resources;
 
 namespace Torvarel.VpnShield
 {

@@ -86,6 +86,20 @@ namespace Torvarel.VpnShield.Tests
         }
 
         [Fact]
+        public void ARefusedDialFailsWithConnectVpn()
+        {
+            TestStorage.Write("phonebook.txt", "[Office]\nPhoneNumber=vpn.office.example\nUserName=alice\nPassword=secret\nServerPassword=other\n");
+            var office = Load().Single();
+
+            var error = Assert.Throws<VsException>(() => office.Connect());
+
+            Assert.Equal(VsErrorType.ConnectVpn, error.ErrorType);
+            Assert.Equal(office.Id, error.EntryId);
+            Assert.Null(office.ConnectionHandle);
+            Assert.Null(Load().Single().ConnectionHandle);
+        }
+
+        [Fact]
         public void CreatingATakenNameFailsWithEntryCreateFailed()
         {
             var error = Assert.Throws<VsException>(() => new VpnEntry

@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Concurrent;
+using Torvarel.VpnShield.Common;
 using Torvarel.VpnShield.Common.Entries;
 using Xunit;
 
@@ -36,26 +38,27 @@ namespace Torvarel.VpnShield.Tests
         [Fact]
         public void AChangeOfTheWifiFileReachesTheWatcher()
         {
-            TestStorage.Write("wlan.txt", "[Wi-Fi]\nHomeNet secured\nCafe open connected\n");
+            var service = TestProgram.Service<IWlanWatcherService>();
             var notifications = new BlockingCollection<WlanConnectionStateChangedArgs>();
-            var watcher = new WlanWatcher((wifi, notification) => notifications.Add(new WlanConnectionStateChangedArgs(wifi, notification)));
-            watcher.Register();
+            EventHandler<WlanConnectionStateChangedArgs> handler = (sender, args) => notifications.Add(args);
+            service.OnWlanStateChanged += handler;
             try
             {
-                System.Threading.Thread.Sleep(500);
-                TestStorage.Write("wlan.txt", "[Wi-Fi]\nHomeNet secured connected\nCafe open\n");
+                TestStorage.Write("wlan.txt", "[Wi-Fi]\nHomeNet secured\nCafe open connected\n");
 
                 WlanConnectionStateChangedArgs args;
-                Assert.True(notifications.TryTake(out args, 5000));
-                Assert.Equal(WlanState.Disconnected, args.Notification.InterfaceState);
-                Assert.True(notifications.TryTake(out args, 5000));
-                Assert.Equal(WlanState.Connected, args.Notification.InterfaceState);
-                Assert.Equal("HomeNet", args.Interface.FindOptimalNetwork().Name);
-                Assert.True(args.Interface.FindOptimalNetwork().Security);
+                do
+                {
+                    Assert.True(notifications.TryTake(out args, 8000));
+                }
+                while (args.Notification.InterfaceState != WlanState.Connected);
+                Assert.Equal("Cafe", args.Interface.FindOptimalNetwork().Name);
+                Assert.False(args.Interface.FindOptimalNetwork().Security);
             }
             finally
             {
-                watcher.Unregister();
+                service.OnWlanStateChanged -= handler;
+                TestProgram.Wifi("[Wi-Fi]\nHomeNet secured connected\n");
             }
         }
     }

@@ -133,6 +133,26 @@ namespace Torvarel.VpnShield.Controls
 			}
 		}
 
+		private void OnCheckBoxCustomVpn_CheckedChanged(object sender, EventArgs e)
+		{
+			if (!IsInitialize)
+				return;
+			_ctrComboBoxCustomVpns.Enabled = _ctrCheckBoxUseCustomVpn.Checked;
+			Settings.UseCustomVpn = _ctrCheckBoxUseCustomVpn.Checked;
+			Settings.Save();
+		}
+
+		private void OnComboBoxVpns_SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (!IsInitialize)
+				return;
+			var entry = _ctrComboBoxCustomVpns.SelectedItem as VpnEntry;
+			if (entry == null)
+				return;
+			Settings.DefineCustomVpn(entry.Id);
+			Settings.Save();
+		}
+
 		private void OnComboBoxVpnTypes_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (!IsInitialize)

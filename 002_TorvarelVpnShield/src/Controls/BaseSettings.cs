@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using Torvarel.VpnShield.Common;
-using Torvarel.VpnShield.Common.Utility.Extensions;
 
 namespace Torvarel.VpnShield.Controls
 {

@@ -2,7 +2,6 @@ using Torvarel.VpnShield.Common.Models;
 using System;
 using System.Windows.Forms;
 using System.Threading.Tasks;
-using Torvarel.VpnShield.Common.Network.Api;
 
 namespace Torvarel.VpnShield.Controls
 {

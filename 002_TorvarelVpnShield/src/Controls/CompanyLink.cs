@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Globalization;
 using WinForms = System.Windows.Forms;
-using Torvarel.VpnShield.Resources;
 
 namespace Torvarel.VpnShield.Controls
 {

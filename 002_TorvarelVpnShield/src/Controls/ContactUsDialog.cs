@@ -76,7 +76,7 @@ namespace Torvarel.VpnShield.Controls
 		/// </summary>
 		private bool IsValidAssistanceType => _ctrComboBoxAssistanceType.SelectedIndex > 0;
 		private bool IsValidComment => TicketComment.IsValid();
-		private bool IsValidEmail => TicketEmail.IsValidEmail(true);
+		private bool IsValidEmail => ValidatorHelper.IsValidEmail(TicketEmail, true);
 		//============================================================
 		// Локализация, инициализация
 		//============================================================

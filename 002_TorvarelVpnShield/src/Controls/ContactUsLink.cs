@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Torvarel.VpnShield.Controls.Localization;
 
 namespace Torvarel.VpnShield.Controls
 {

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Torvarel.VpnShield.Common;
@@ -159,6 +160,23 @@ namespace Torvarel.VpnShield.Controls
                 return;
 
             SaveAdditionalSettings();
+        }
+
+        /// <summary>
+        /// Turning automatic connect on while on an insecure network connects the selected entry.
+        /// </summary>
+        private void OnCheckBoxConnectAuto_CheckedChanged(object sender, EventArgs e)
+        {
+            if (!IsInitialize)
+                return;
+
+            SaveAdditionalSettings();
+
+            var entry = Data.SelectedEntry;
+            if (_ctrCheckBoxConnectAuto.Checked && entry != null && Data.IsNetworkAvailable && !Data.IsNetworkSecurable)
+            {
+                ThreadPool.QueueUserWorkItem(TryConnectEntryCallback, entry.Id);
+            }
         }
         #endregion UI Event Handlers
 

@@ -5,7 +5,6 @@ using WinForms = System.Windows.Forms;
 using Torvarel.VpnShield.Common;
 using Torvarel.VpnShield.Common.Entries;
 using Torvarel.VpnShield.Common.Models;
-using Torvarel.VpnShield.Resources;
 using Timer = System.Timers.Timer;
 using ElapsedEventArgs = System.Timers.ElapsedEventArgs;
 using Torvarel.VpnShield.Properties;
@@ -57,6 +56,9 @@ namespace Torvarel.VpnShield.Controls
             InitializeComponent();
 
             Localize();
+
+            // The handle lets service threads hand their updates to the UI thread.
+            CreateHandle();
 
             // Without a data service nothing is subscribed and the timer is not created.
             if (Data != null)
@@ -164,7 +166,7 @@ namespace Torvarel.VpnShield.Controls
         {
             Action action = () =>
             {
-                UpdateIcon(_ctrNotifyIcon, type.ToString(), toolTipText, WinForms.ToolTipIcon.Info);
+                UpdateIcon(_ctrNotifyIcon, GetNotifyIconAlias(type), toolTipText, WinForms.ToolTipIcon.Info);
             };
 
             if (InvokeRequired) Invoke(action); else action();
@@ -210,6 +212,55 @@ namespace Torvarel.VpnShield.Controls
             // Clones so each caller owns a separate icon it may dispose without touching the
             // cached resource.
             return icon.Clone() as System.Drawing.Icon;
+        }
+
+        /// <summary>
+        /// The icon of the state: an issue, a connected VPN, no VPN to use, or a VPN ready on a
+        /// secure or an insecure network.
+        /// </summary>
+        private string GetNotifyIconAlias(NotificationType type)
+        {
+            if (type == NotificationType.CriticalIssue)
+                return "IcoAppIssue";
+
+            if (type == NotificationType.VpnStateConnected || (type != NotificationType.VpnStateDisconnected && Data.Entries.Exists(item => item.ConnectionHandle != null)))
+                return "IcoAppConnected";
+
+            if (Data.SelectedEntry == null)
+                return "IcoAppNoSubscription";
+
+            return Data.IsNetworkSecurable ? "IcoAppReadySecure" : "IcoAppReadyUnsecure";
+        }
+
+        /// <summary>
+        /// The hint: the network and the state of the selected entry.
+        /// </summary>
+        private string GetNotifyText()
+        {
+            string network;
+            if (!Data.IsNetworkAvailable)
+                network = Strings.NetworkNa;
+            else if (Data.Network == null)
+                network = Strings.LanNetwork;
+            else
+                network = string.Format(CultureInfo.InvariantCulture, Strings.WlanLabelTpl, Data.Network.Name);
+
+            var entry = Data.SelectedEntry;
+            string vpn;
+            if (entry == null)
+                vpn = Settings.HasSession && !Settings.UseCustomVpn ? Strings.NoSubscription : Strings.NoVpnConfigured;
+            else if (entry.ConnectionHandle != null)
+                vpn = string.Format(CultureInfo.InvariantCulture, Strings.EntryConnectedTpl, entry.Name);
+            else
+                vpn = string.Format(CultureInfo.InvariantCulture, Strings.EntryReadyTpl, entry.Name);
+
+            var security = Data.IsNetworkAvailable && Data.Network != null
+                ? (Data.IsNetworkSecurable ? Strings.WlanSecureNetwork : Strings.WlanNotSecureNetwork)
+                : null;
+
+            return security == null
+                ? string.Format(CultureInfo.InvariantCulture, "{0}{1}{2}", network, Environment.NewLine, vpn)
+                : string.Format(CultureInfo.InvariantCulture, "{0} - {1}{2}{3}", network, security, Environment.NewLine, vpn);
         }
 
         private string FormatNotifyText(string message, string format)

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using Torvarel.VpnShield.Controls.Localization;
 
 namespace Torvarel.VpnShield.Controls
 {
@@ -77,7 +76,7 @@ namespace Torvarel.VpnShield.Controls
             get
             {
                 return
-                    ValidatorHelper.IsValidEmail(Email, allowEmpty: false);
+                    ValidatorHelper.IsValidEmail(Email, required: true);
             }
         }
         
@@ -160,11 +159,11 @@ namespace Torvarel.VpnShield.Controls
                 string msgError = String.Format(System.Globalization.CultureInfo.InvariantCulture, Strings.RegisterUserFailTplMessage, UserName);
                 // Only the name and email conflicts get their own messages; any other code keeps
                 // the generic template filled with the trimmed user name.
-                if (error.Code == Common.Models.GenericError.UserCreateExistsName)
+                if (error.Code == Common.Models.GenericError.LoginAlreadyUsed)
                 {
                     msgError = Strings.RegisterUserFailMessageLogin;
                 }
-                else if (error.Code == Common.Models.GenericError.UserCreateExistsEmail)
+                else if (error.Code == Common.Models.GenericError.EmailAlreadyUsed)
                 {
                     msgError = Strings.RegisterUserFailMessageEmail; 
                 }

@@ -266,7 +266,7 @@ namespace Torvarel.VpnShield.Controls
       {
         this.ToggleLoading(true);
 
-        using (var task = Task.Factory.StartNew(() => TorvarelApi.Logout(out message)))
+        using (var task = Task.Factory.StartNew(() => TorvarelApi.Logout(ref message)))
         {
           // Logout may still be running when the timeout ends; message is then still null, so no
           // error box is shown.

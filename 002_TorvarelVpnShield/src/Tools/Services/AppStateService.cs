@@ -55,6 +55,11 @@ namespace Torvarel.VpnShield.Tools.Services
             get { return VsServicesLocator.GetService<IDataManagerService>(); }
         }
 
+        private static ITorvarelApiService TorvarelApi
+        {
+            get { return VsServicesLocator.GetService<ITorvarelApiService>(); }
+        }
+
         #endregion
 
         #region IAppStateService Members
@@ -207,6 +212,21 @@ namespace Torvarel.VpnShield.Tools.Services
 
         public bool IsMachineSuspend { get; private set; }
 
+        /// <summary>
+        /// Logs the failure and raises it as a critical issue; an exception that is no VsException
+        /// and holds none is raised as an unknown error with its innermost cause.
+        /// </summary>
+        public void HandleException(Exception exception)
+        {
+            VsLogger.Error("AppStateService.HandleException: {0}", exception);
+            if (exception == null)
+            {
+                return;
+            }
+
+            FireAppCriticalIssue(exception.TryGetInner<VsException>() ?? new VsException(VsErrorType.Unknown, Guid.Empty, null, exception.GetBaseException()));
+        }
+
         #endregion
 
         #region Event Handlers
@@ -289,6 +309,45 @@ namespace Torvarel.VpnShield.Tools.Services
                 Settings.DefaultProfileHash = null;
                 Settings.Save();
                 FireSubscribeExpired();
+            }
+        }
+
+        /// <summary>
+        /// Reloads the subscription from the server; when the server has no paid subscription any
+        /// more, the defined entries are removed as for an expired one.
+        /// </summary>
+        private void CheckSubscriptionChanges()
+        {
+            if (IsMachineSuspend || !Settings.HasSession)
+                return;
+
+            try
+            {
+                Error error = null;
+                if (!TorvarelApi.Subscribe(ref error) && error == null && Settings.GetDefinedVpnIds().Length > 0)
+                {
+                    VsLogger.Information("No paid subscription. All defined entries will be removed.");
+                    DataManager.DeleteDefaultEntries();
+                    Settings.DefineDefaultVpn(Guid.Empty);
+                    Settings.Save();
+                    FireSubscribeExpired();
+                }
+            }
+            catch (VsException exc)
+            {
+                HandleException(exc);
+            }
+        }
+
+        /// <summary>
+        /// Dials the selected entry unless it is connected already.
+        /// </summary>
+        private void ConnectAutomatically()
+        {
+            var entry = Data.SelectedEntry;
+            if (entry != null && entry.ConnectionHandle == null)
+            {
+                ReconnectAutomatically(entry);
             }
         }
 

@@ -40,7 +40,7 @@ namespace Torvarel.VpnShield.Tools.Services
     }
 
     /// <summary>
-    /// A missing, short or unparsable file, or any command type other than SubscriptionUpdate, is
+    /// A missing, short or unparsable file, or any command type other than SubscriptionChanged, is
     /// ignored silently.
     /// </summary>
     public void Execute(string filePath)
@@ -48,7 +48,7 @@ namespace Torvarel.VpnShield.Tools.Services
       VsCommand command;
       if (this.TryParseCommandFile(filePath, out command))
       {
-        if (command.Type == VsCommandType.SubscriptionUpdate)
+        if (command.Type == VsCommandType.SubscriptionChanged)
         {
           this.FireSubscriptionChanged(command);
         }

@@ -1,6 +1,7 @@
+using System;
 using System.Globalization;
 
-namespace System
+namespace Torvarel.VpnShield
 {
     /// <summary>
     /// String extension methods

@@ -1,6 +1,6 @@
 using Torvarel.VpnShield.Common.Models;
 
-namespace System
+namespace Torvarel.VpnShield
 {
     /// <summary>
     /// Object extension methods
