@@ -16,12 +16,12 @@ for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
 done
 
 # The tests run in the runner's own application domain (Windows Forms under Mono keeps to one),
-# so the runner gets the program's policy for exceptions in finalizers (see App.config).
+# so the runner gets the program's configuration (App.config).
 packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: *//')"
 runner=tests/Torvarel.VpnShield.Tests/bin/runner
 mkdir -p "$runner"
 cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* "$runner/"
-sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' "$runner/xunit.console.exe.config"
+cp 002_TorvarelVpnShield/App.config "$runner/xunit.console.exe.config"
 tests=tests/Torvarel.VpnShield.Tests/bin/Release/net48/Torvarel.VpnShield.Tests.dll
 log="$(mktemp)"
 trap 'rm -f "$log"' EXIT

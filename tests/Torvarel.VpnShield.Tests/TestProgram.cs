@@ -1,4 +1,8 @@
 using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using Torvarel.VpnShield.Common;
 
@@ -22,8 +26,52 @@ namespace Torvarel.VpnShield.Tests
             var settings = VsServicesLocator.GetService<ISettingsService>();
             settings.ConnectAutomatically = false;
             settings.ReconnectAutomatically = false;
+            StartAccountServer();
             return true;
         });
+
+        /// <summary>
+        /// The account server stand-in, at the address of the program's configuration, on the
+        /// test storage; it ends with the test run.
+        /// </summary>
+        private static void StartAccountServer()
+        {
+            var address = new Uri(System.Configuration.ConfigurationManager.AppSettings["AccountServerAddress"]);
+            var dir = Path.GetDirectoryName(typeof(TestProgram).Assembly.Location);
+            while (!File.Exists(Path.Combine(dir, "stubs", "account_server.py")))
+                dir = Path.GetDirectoryName(dir);
+            var server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --address {1}", Path.Combine(dir, "stubs", "account_server.py"), address))
+            {
+                UseShellExecute = false
+            });
+            AppDomain.CurrentDomain.ProcessExit += (sender, args) => server.Kill();
+            WaitFor(() =>
+            {
+                try
+                {
+                    using (new TcpClient(address.Host, address.Port))
+                        return true;
+                }
+                catch (SocketException)
+                {
+                    return false;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Gives the account a paid subscription on the stand-in, as only a test may.
+        /// </summary>
+        public static void Grant(string login, DateTime expiration, params string[] regions)
+        {
+            var address = new Uri(System.Configuration.ConfigurationManager.AppSettings["AccountServerAddress"]);
+            var servers = string.Join(",", Array.ConvertAll(regions, region =>
+                string.Format("{{\"RegionName\":\"{0}\",\"Address\":\"{0}.vpn.example\",\"UserName\":\"shield\",\"Password\":\"pw\"}}", region)));
+            using (var client = new WebClient())
+            {
+                client.UploadString(new Uri(address, "test/grant"), string.Format("{{\"login\":\"{0}\",\"expiration\":\"{1:s}Z\",\"servers\":[{2}]}}", login, expiration, servers));
+            }
+        }
 
         public static T Service<T>() where T : class
         {
