@@ -14,6 +14,8 @@ done
 for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
   [ -d "$dir" ] && cp stubs/bin/*.so "$dir/"
 done
+# The store-app plug-in (part 006) and its WinRT stand-in go beside the program.
+cp 006_TorvarelVpnShieldWinStore/bin/Release/net48/{Torvarel.VpnShield.WinStore,Windows}.dll 002_TorvarelVpnShield/bin/Release/net48/
 
 # The tests run in the runner's own application domain (Windows Forms under Mono keeps to one),
 # so the runner gets the program's configuration (App.config).
