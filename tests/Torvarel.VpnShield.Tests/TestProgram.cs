@@ -45,7 +45,7 @@ namespace Torvarel.VpnShield.Tests
                 UseShellExecute = false
             });
             AppDomain.CurrentDomain.ProcessExit += (sender, args) => server.Kill();
-            WaitFor(() =>
+            var listening = WaitFor(() =>
             {
                 try
                 {
@@ -57,6 +57,8 @@ namespace Torvarel.VpnShield.Tests
                     return false;
                 }
             });
+            if (!listening || server.HasExited)
+                throw new InvalidOperationException("The account server stand-in did not start at " + address + "; is another one running?");
         }
 
         /// <summary>
