@@ -11,7 +11,6 @@ namespace Torvarel.VpnShield.Common.Entries
         internal WlanNotification(WlanNotificationData data)
         {
             InterfaceId = data.InterfaceGuid;
-            Code = data.NotificationCode;
             InterfaceState = WlanState.Unclassified;
 
             if (data.NotificationSource == WlanNotificationSource.ACM)
@@ -39,7 +38,6 @@ namespace Torvarel.VpnShield.Common.Entries
         }
 
         public Guid InterfaceId { get; private set; }
-        public int Code { get; private set; }
         public string Description { get; private set; }
         public WlanState InterfaceState { get; private set; }
 

@@ -18,7 +18,6 @@ namespace Torvarel.VpnShield.Common
         void CreateDefaultEntryIfNeeded();
         void DeleteDefaultEntries();
         bool TryCreateEntry(VpnServer server, out VpnEntry entry);
-        bool TryDeleteEntry(Guid entryId);
         bool TryConnectEntry(Guid entryId, int delay, int timeout);
         bool TryDisconnectEntry(Guid entryId);
         void UpdateDefaultEntriesStrategy(VpnStrategy strategy);

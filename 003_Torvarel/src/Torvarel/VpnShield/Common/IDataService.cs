@@ -19,7 +19,6 @@ namespace Torvarel.VpnShield.Common
 
         bool HasSubscribe { get; }
         Subscription GetSubscribe();
-        Profile GetSubscribeProfile();
         VpnServer[] GetSubscribeServers();
         Product GetSubscribeProduct();
         MessageData GetSubscribeMessage();

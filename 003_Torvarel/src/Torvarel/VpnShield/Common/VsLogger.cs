@@ -12,7 +12,6 @@ namespace Torvarel.VpnShield.Common
     [Flags]
     public enum VsLoggerLevel
     {
-        None = 0,
         Debug = 1,
         Information = 2,
         Warning = 4,

@@ -9,7 +9,6 @@ namespace Torvarel.VpnShield.Network.Api.Ras
    [Flags]
    internal enum RasEntryOption1 : uint
    {
-      None = 0,
       SpecificIPAddress = 0x2,
       SpecificNameServers = 0x4,
       RemoteDefaultGateway = 0x10,
@@ -28,7 +27,6 @@ namespace Torvarel.VpnShield.Network.Api.Ras
    [Flags]
    internal enum RasEntryOption2 : uint
    {
-      None = 0,
       DoNotNegotiateMultilink = 0x4,
       UsePreSharedKey = 0x10,
       ReconnectIfDropped = 0x100,
@@ -38,7 +36,6 @@ namespace Torvarel.VpnShield.Network.Api.Ras
 
    internal enum RasEntryType
    {
-      Phone = 1,
       Vpn = 2
    }
 
@@ -49,7 +46,6 @@ namespace Torvarel.VpnShield.Network.Api.Ras
 
    internal enum RasEncryptionType
    {
-      None = 0,
       Require = 1
    }
 
@@ -64,8 +60,7 @@ namespace Torvarel.VpnShield.Network.Api.Ras
    internal enum RasCredentialsMask
    {
       UserName = 0x1,
-      Password = 0x2,
-      Domain = 0x4
+      Password = 0x2
    }
 
    /// <summary>

@@ -99,18 +99,12 @@ namespace Torvarel.VpnShield.Network.Api.Wlan
    /// </summary>
    internal enum WlanIntfOpcode
    {
-      AutoconfEnabled = 1,
-      BackgroundScanEnabled = 2,
-      RadioState = 4,
-      BssType = 5,
-      InterfaceState = 6,
-      CurrentConnection = 7
+      InterfaceState = 6
    }
 
    [Flags]
    internal enum WlanGetAvailableNetworkFlags
    {
-      AllAdhocProfiles = 0x1,
-      AllManualHiddenProfiles = 0x2
+      AllAdhocProfiles = 0x1
    }
 }

@@ -21,8 +21,6 @@ namespace Torvarel.VpnShield.Common.Utility
 
         public enum ShowStyle
         {
-            SW_HIDE = 0,
-            SW_SHOWNORMAL = 1,
             SW_SHOW = 5
         }
 

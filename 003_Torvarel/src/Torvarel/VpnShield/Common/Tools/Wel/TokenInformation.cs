@@ -5,9 +5,6 @@ namespace Torvarel.VpnShield.Common.Tools.Wel
 	/// </summary>
 	internal enum TokenInformation
 	{
-		TokenUser = 1,
-		TokenGroups = 2,
-		TokenPrivileges = 3,
-		TokenOwner = 4
+		TokenUser = 1
 	}
 }
