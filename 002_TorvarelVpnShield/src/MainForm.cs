@@ -144,7 +144,7 @@ namespace Torvarel.VpnShield
         /// </summary>
         private void On_Load(object sender, EventArgs e)
         {
-            if (DesignMode) return;
+            if (DesignMode || _ctrNotifyIcon != null) return;
 
             // Create a Notification Icon
             _ctrNotifyIcon = new NotificationIcon(this)

@@ -47,6 +47,25 @@ namespace Torvarel.VpnShield.Tests
         }
 
         [Fact]
+        public void TheFormKeepsOneTrayIconAndDisposesItWithItself()
+        {
+            TestProgram.Service<ISettingsService>();
+            var disposed = false;
+            using (var form = new MainForm())
+            {
+                form.Visible = true;
+                var icon = TestProgram.Field<NotificationIcon>(form, "_ctrNotifyIcon");
+                // Mono raises Load again when the preferences first put the form in the task bar.
+                form.Show(-1);
+
+                Assert.Same(icon, TestProgram.Field<NotificationIcon>(form, "_ctrNotifyIcon"));
+                TestProgram.Field<NotifyIcon>(icon, "_ctrNotifyIcon").Disposed += (sender, args) => disposed = true;
+            }
+
+            Assert.True(disposed);
+        }
+
+        [Fact]
         public void TrayMenuShowsTheStateAndAtMostFiveCustomEntries()
         {
             TestProgram.Phonebook(SixEntries);

@@ -126,6 +126,9 @@ namespace Torvarel.VpnShield.Controls
                 using (_ctrNotifyIcon.ContextMenuStrip) { }
                 _ctrNotifyIcon.ContextMenuStrip = null;
 
+                // Mono's NotifyIcon does not join the container it is given, so it is disposed here.
+                _ctrNotifyIcon.Dispose();
+
                 if (components != null)
                 {
                     components.Dispose();
