@@ -5,7 +5,8 @@ It keeps accounts, sessions, sent recovery mails and support tickets in accounts
 and tickets.json of the stand-in state folder ($VPNSHIELD_STUBS, else ~/.vpnshield-stubs), checks
 logins, passwords, e-mails and session tokens, and answers with the program's GenericError codes.
 As a billing service it answers "no paid subscription" to every account, unless a test's own call
-to /test/grant gave that account one (servers and an expiry date).
+to /test/grant gave that account one (servers and an expiry date); that route exists only in a
+server started with --test-grants, as the tests start it.
 
 Every call is a POST of a JSON object; the answer is {"Data": ..., "Error": null} or
 {"Data": null, "Error": {"Code": "<code>", "Message": "..."}}.
@@ -156,7 +157,7 @@ def grant(request, accounts):
 
 
 ROUTES = {"/register": register, "/login": login, "/logout": logout, "/password": change_password,
-          "/recover": recover, "/subscription": subscription, "/ticket": ticket, "/test/grant": grant}
+          "/recover": recover, "/subscription": subscription, "/ticket": ticket}
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -191,7 +192,11 @@ class Handler(BaseHTTPRequestHandler):
 def main():
     parser = argparse.ArgumentParser(description=__doc__.splitlines()[0])
     parser.add_argument("--address", default="http://127.0.0.1:8642/")
-    address = urlparse(parser.parse_args().address)
+    parser.add_argument("--test-grants", action="store_true", help="serve /test/grant, for the tests only")
+    arguments = parser.parse_args()
+    if arguments.test_grants:
+        ROUTES["/test/grant"] = grant
+    address = urlparse(arguments.address)
     if address.hostname not in ("127.0.0.1", "localhost", "::1"):
         parser.error("the stand-in listens on loopback only")
     ThreadingHTTPServer((address.hostname, address.port), Handler).serve_forever()

@@ -1,7 +1,8 @@
 using System;
+using System.Configuration;
 using System.IO;
 using System.Linq;
-using System.Runtime.Serialization;
+using System.Net;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
 using Torvarel.VpnShield.Common;
@@ -159,16 +160,35 @@ namespace Torvarel.VpnShield.Tests
             Assert.Single(data.GetSubscribeServers());
 
             TestProgram.Grant(login, DateTime.UtcNow.AddDays(60), "de", "fr");
-            var file = Path.Combine(TestStorage.Use(), "command.xml");
-            using (var stream = File.Create(file))
-            {
-                new DataContractSerializer(typeof(VsCommand)).WriteObject(stream, new VsCommand { Type = VsCommandType.SubscriptionChanged });
-            }
-            TestProgram.Service<ICommandService>().Execute(file);
+            TestProgram.Service<ICommandService>().Execute(HandOverTests.CommandFile("command.xml", VsCommandType.SubscriptionChanged));
 
             Assert.True(TestProgram.WaitFor(() => data.HasSubscribe && data.GetSubscribeServers().Length == 2));
             string message = null;
             Assert.True(Api.Logout(ref message));
+        }
+
+        [Fact]
+        public void AReloadThatTheServerRefusesRemovesTheDefinedEntries()
+        {
+            TestProgram.Phonebook(null);
+            var login = NewAccount();
+            TestProgram.Grant(login, DateTime.UtcNow.AddDays(30), "de");
+            var data = TestProgram.Service<IDataService>();
+            Error error = null;
+            Assert.True(Api.Login(login, "secret1", ref error));
+            Assert.True(Api.Subscribe(ref error));
+            Assert.NotNull(data.DefinedEntry);
+
+            using (var client = new WebClient())
+            {
+                var address = new Uri(ConfigurationManager.AppSettings["AccountServerAddress"]);
+                client.UploadString(new Uri(address, "logout"), "{\"session\":\"" + Settings.AccSessionId + "\"}");
+            }
+            TestProgram.Service<ICommandService>().Execute(HandOverTests.CommandFile("command.xml", VsCommandType.SubscriptionChanged));
+
+            Assert.True(TestProgram.WaitFor(() => Settings.DefaultVpnId == Guid.Empty));
+            Assert.Empty(data.Entries);
+            Assert.False(data.HasSubscribe);
         }
 
         [Fact]

@@ -14,7 +14,7 @@ namespace Torvarel.VpnShield.Tests
     [Collection("Storage")]
     public class HandOverTests
     {
-        private static string CommandFile(string name, VsCommandType type)
+        internal static string CommandFile(string name, VsCommandType type)
         {
             var file = Path.Combine(TestStorage.Use(), name);
             using (var stream = File.Create(file))

@@ -40,7 +40,7 @@ namespace Torvarel.VpnShield.Tests
             var dir = Path.GetDirectoryName(typeof(TestProgram).Assembly.Location);
             while (!File.Exists(Path.Combine(dir, "stubs", "account_server.py")))
                 dir = Path.GetDirectoryName(dir);
-            var server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --address {1}", Path.Combine(dir, "stubs", "account_server.py"), address))
+            var server = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --test-grants --address {1}", Path.Combine(dir, "stubs", "account_server.py"), address))
             {
                 UseShellExecute = false
             });

@@ -313,8 +313,9 @@ namespace Torvarel.VpnShield.Tools.Services
         }
 
         /// <summary>
-        /// Reloads the subscription from the server; when the server has no paid subscription any
-        /// more, the defined entries are removed as for an expired one.
+        /// Reloads the subscription from the server; whenever the reload leaves no subscription,
+        /// for an unpaid one or an error of the server, the defined entries are removed as for an
+        /// expired one.
         /// </summary>
         private void CheckSubscriptionChanges()
         {
@@ -324,9 +325,9 @@ namespace Torvarel.VpnShield.Tools.Services
             try
             {
                 Error error = null;
-                if (!TorvarelApi.Subscribe(ref error) && error == null && Settings.GetDefinedVpnIds().Length > 0)
+                if (!TorvarelApi.Subscribe(ref error) && Settings.GetDefinedVpnIds().Length > 0)
                 {
-                    VsLogger.Information("No paid subscription. All defined entries will be removed.");
+                    VsLogger.Information("No subscription. All defined entries will be removed.");
                     DataManager.DeleteDefaultEntries();
                     Settings.DefineDefaultVpn(Guid.Empty);
                     Settings.Save();
