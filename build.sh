@@ -16,6 +16,10 @@ for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
 done
 # The store-app plug-in (part 006) and its WinRT stand-in go beside the program.
 cp 006_TorvarelVpnShieldWinStore/bin/Release/net48/{Torvarel.VpnShield.WinStore,Windows}.dll 002_TorvarelVpnShield/bin/Release/net48/
+# The Task Scheduler stand-in takes the place of the TaskScheduler package's assembly at run time.
+for dir in 002_TorvarelVpnShield/bin/Release/net48 tests/*/bin/Release/net48; do
+  cp stubs/TaskScheduler/bin/Release/net48/Microsoft.Win32.TaskScheduler.dll "$dir/"
+done
 
 # The tests run in the runner's own application domain (Windows Forms under Mono keeps to one),
 # so the runner gets the program's configuration (App.config).

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
+using System.Reflection;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using Torvarel.VpnShield.Common;
@@ -59,28 +60,23 @@ namespace Torvarel.VpnShield.Tests
         }
 
         [Fact]
-        public void TheLogOnTaskFailsTheCodesOwnWayWithoutTheTaskScheduler()
+        public void TheGeneralTabAddsAndRemovesTheLogOnTask()
         {
-            var state = TestProgram.Service<IAppStateService>();
-            var issues = new BlockingCollection<VsException>();
-            EventHandler<GenericEventArgs<VsException>> onIssue = (sender, args) => issues.Add(args.Value);
-            state.OnAppCriticalIssue += onIssue;
-            try
+            TestProgram.Service<ISettingsService>();
+            var tasks = Path.Combine(TestStorage.Use(), "tasks.txt");
+            using (var form = new MainForm())
             {
-                using (var form = new MainForm())
-                {
-                    var startAutomatically = TestProgram.Field<CheckBox>(TestProgram.Field<GeneralSettings>(form, "_ctrGeneral"), "_ctrCheckBoxStartAuto");
-                    var failure = Assert.ThrowsAny<Exception>(() => startAutomatically.Checked = !startAutomatically.Checked);
-                    state.HandleException(failure);
-                }
+                var startAutomatically = TestProgram.Field<CheckBox>(TestProgram.Field<GeneralSettings>(form, "_ctrGeneral"), "_ctrCheckBoxStartAuto");
+                startAutomatically.Checked = false;
+                startAutomatically.Checked = true;
 
-                VsException issue;
-                Assert.True(issues.TryTake(out issue, 5000));
-                Assert.Contains("Task Scheduler", issue.GetFormatedMessage());
-            }
-            finally
-            {
-                state.OnAppCriticalIssue -= onIssue;
+                var task = File.ReadAllLines(tasks);
+                Assert.Equal("[TORVAREL - VPN Shield]", task[0]);
+                Assert.Contains("Trigger=Logon", task);
+                Assert.Contains("Action=" + Assembly.GetEntryAssembly().Location, task);
+
+                startAutomatically.Checked = false;
+                Assert.Empty(File.ReadAllLines(tasks));
             }
         }
 
