@@ -24,7 +24,11 @@ namespace Torvarel.VpnShield.Tests
             Assert.False(entries.Contains(id, ProcessingEntryType.Disconnect));
             Assert.False(entries.Contains(id, ProcessingEntryType.Unknown));
             Assert.False(entries.Contains(Guid.NewGuid(), ProcessingEntryType.Connect));
-            Assert.Equal(id, entries.GetFirstEntry(ProcessingEntryType.Connect | ProcessingEntryType.Delete).Id);
+            var entry = entries.GetFirstEntry(ProcessingEntryType.Connect | ProcessingEntryType.Delete);
+            Assert.Equal(id, entry.Id);
+            Assert.Equal(new ProcessingEntry(id), entry);
+            Assert.False(entry.Equals(id));
+            Assert.NotEqual(new ProcessingEntry(Guid.NewGuid()), entry);
             Assert.Single(entries.GetEntries(ProcessingEntryType.All));
 
             entries.Unlock(id);
@@ -46,14 +50,22 @@ namespace Torvarel.VpnShield.Tests
             var id = Guid.NewGuid();
             entries.Lock(id, ProcessingEntryType.Connect);
 
+            var locked = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
             var second = Task.Run(() =>
             {
                 entries.Lock(id, ProcessingEntryType.Disconnect);
+                locked.Set();
+                release.Wait();
                 entries.Unlock(id);
             });
 
             Assert.False(second.Wait(300));
             entries.Unlock(id);
+            Assert.True(locked.Wait(5000));
+            Assert.True(entries.Contains(id, ProcessingEntryType.Disconnect));
+            Assert.True(entries.HasDisconnecting);
+            release.Set();
             Assert.True(second.Wait(5000));
         }
 

@@ -106,6 +106,12 @@ namespace Torvarel.VpnShield.Common.Tools
 
             // Try block this entry if not already blocked
             System.Threading.Monitor.Enter(entry.SyncRootObject);
+
+            // An Unlock by the caller this one waited for has marked the entry inactive.
+            lock (_entries)
+            {
+                entry.UpdateState(true, type);
+            }
         }
 
         /// <summary>

@@ -57,7 +57,8 @@ namespace Torvarel.VpnShield.Common.Tools
 
         public override bool Equals(object obj)
         {
-            return obj != null && obj.GetHashCode() == GetHashCode();
+            var other = obj as ProcessingEntry;
+            return other != null && other.Id == Id;
         }
 
         #endregion
