@@ -42,8 +42,9 @@ namespace Torvarel.VpnShield.Common.Entries
                 retVal = RasNativeMethods.RasConnectionNotification(safeHandle, autoEvent.SafeWaitHandle, connectionType);
                 if (retVal != 0)
                 {
-                    // A notification type that fails to register is skipped silently, and the
-                    // watcher still ends up marked as registered.
+                    // A notification type that fails to register is skipped silently, with its
+                    // event closed, and the watcher still ends up marked as registered.
+                    autoEvent.Close();
                     continue;
                 }
 
