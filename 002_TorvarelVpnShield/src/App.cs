@@ -21,6 +21,7 @@ namespace Torvarel.VpnShield
             // Stays null when no mutex of that name exists yet, which means this is the first
             // instance.
             Mutex appMutex = null;
+            var isFirstInstance = false;
 
             try
             {
@@ -35,11 +36,15 @@ namespace Torvarel.VpnShield
 
             if (appMutex == null)
             {
+                // Another launch may create the name between the two calls; this one then
+                // forwards its arguments too.
+                appMutex = new Mutex(true, "torvarel-vpn-shield", out isFirstInstance);
+            }
+
+            if (isFirstInstance)
+            {
                 // Only the existence of the name matters, so ownership is taken and then released
                 // at once. Later launches only open the mutex and never wait on it.
-                appMutex = new Mutex(true, "torvarel-vpn-shield");
-                GC.KeepAlive(appMutex);
-
                 appMutex.ReleaseMutex();
 
                 // Handlers are attached before Initialize so that a failure while services start
@@ -55,6 +60,9 @@ namespace Torvarel.VpnShield
                 Application.SetCompatibleTextRenderingDefault(false);
 
                 Application.Run(new MainForm(args));
+
+                // The name lives as long as the mutex object, so it is kept until the program ends.
+                GC.KeepAlive(appMutex);
             }
             else
             {

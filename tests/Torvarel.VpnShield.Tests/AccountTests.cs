@@ -192,6 +192,41 @@ namespace Torvarel.VpnShield.Tests
         }
 
         [Fact]
+        public void TheAccountDialogsFailWhenTheServerDoesNotAnswerInTime()
+        {
+            var login = NewAccount();
+            Action<Form, string, Action<Form>> submit = (dialog, handler, fill) => TestProgram.WithSilentServer(() =>
+            {
+                using (dialog)
+                {
+                    fill(dialog);
+                    Assert.Equal(1, TestProgram.ClosingMessageBoxes(() => TestProgram.Call(dialog, handler, dialog, EventArgs.Empty)));
+                    Assert.NotEqual(DialogResult.OK, dialog.DialogResult);
+                }
+            });
+
+            submit(new ChangePasswordDialog(), "OnButtonChange_Click", dialog =>
+            {
+                Type(dialog, "_ctrTextBoxOldPassword", "secret1");
+                Type(dialog, "_ctrTextBoxNewPassword1", "secret2");
+                Type(dialog, "_ctrTextBoxNewPassword2", "secret2");
+            });
+            submit(new RecoverPasswordDialog(), "OnButtonSubmit_Click", dialog => Type(dialog, "_ctrTextBoxEmail", login + "@example.org"));
+            submit(new SignInDialog(), "OnButtonSignIn_Click", dialog =>
+            {
+                Type(dialog, "_ctrTextBoxUserName", login);
+                Type(dialog, "_ctrTextBoxPassword", "secret1");
+            });
+            submit(new SignUpDialog(), "OnButtonRegister_Click", dialog =>
+            {
+                Type(dialog, "_ctrTextBoxEmail", "other-" + login + "@example.org");
+                Type(dialog, "_ctrTextBoxUserName", "other-" + login);
+                Type(dialog, "_ctrTextBoxPassword1", "secret1");
+                Type(dialog, "_ctrTextBoxPassword2", "secret1");
+            });
+        }
+
+        [Fact]
         public void ChangePasswordNeedsTheOldOneAndAnswersANewSession()
         {
             using (var dialog = new ChangePasswordDialog())

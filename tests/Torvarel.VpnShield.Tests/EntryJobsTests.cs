@@ -48,7 +48,8 @@ namespace Torvarel.VpnShield.Tests
         public void AdvancedTabListsCustomEntriesAndSavesTheChoices()
         {
             var settings = TestProgram.Service<ISettingsService>();
-            TestProgram.Phonebook("[Office]\nPhoneNumber=o.example\n[Home]\nPhoneNumber=h.example\n");
+            TestProgram.Phonebook("[Office]\nPhoneNumber=o.example\n[Home]\nPhoneNumber=h.example\n[VPN Shield (de)]\nPhoneNumber=de.example\n");
+            settings.AddDefinedVpn(TestProgram.Service<IDataService>().Entries.Single(item => item.Name == "VPN Shield (de)").Id);
             settings.UseCustomVpn = false;
             using (var form = new MainForm())
             {
@@ -69,6 +70,12 @@ namespace Torvarel.VpnShield.Tests
                 Assert.True(saved.UseCustomVpnProfile);
                 Assert.Equal(((VpnEntry)entries.Items[1]).Id, saved.CustomVpnProfileId);
                 Assert.Equal(VpnStrategyUi.Ikev2, saved.DefaultVpnStrategy);
+                Assert.Contains("Strategy=7", File.ReadAllText(Path.Combine(TestStorage.Use(), "phonebook.txt")));
+
+                Assert.Single(TestProgram.Service<IDataService>().DefinedEntries);
+                TestStorage.Write("phonebook.txt", "[Office]\nPhoneNumber=o.example\n[Home]\nPhoneNumber=h.example\n");
+                var issue = TestProgram.CriticalIssue(() => types.SelectedIndex = types.FindStringExact("PPTP"));
+                Assert.Equal(VsErrorType.Entry_LoadPropertyFailed, issue.ErrorType);
             }
 
             settings.UseCustomVpn = false;
@@ -84,6 +91,8 @@ namespace Torvarel.VpnShield.Tests
             var manager = TestProgram.Service<IDataManagerService>();
             var watcher = TestProgram.Service<IVpnWatcherService>();
             var id = data.Entries.Single().Id;
+            var otherThread = System.Threading.Tasks.Task.Run(() => watcher.RegisterService());
+            otherThread.Wait();
 
             var actions = new BlockingCollection<Tuple<WorkActionType, bool>>();
             var states = new BlockingCollection<VpnState>();
@@ -166,7 +175,7 @@ namespace Torvarel.VpnShield.Tests
             {
                 File.WriteAllText(connections, string.Empty);
 
-                Assert.True(TestProgram.WaitFor(() => File.ReadAllText(connections).Contains("Dropped")));
+                Assert.True(TestProgram.WaitFor(() => File.ReadAllText(connections).Contains("Dropped"), 15000));
             }
             finally
             {

@@ -77,6 +77,11 @@ namespace Torvarel.VpnShield.Tests
 
                 startAutomatically.Checked = false;
                 Assert.Empty(File.ReadAllLines(tasks));
+
+                startAutomatically.Checked = true;
+                File.WriteAllText(tasks, string.Empty);
+                var issue = TestProgram.CriticalIssue(() => startAutomatically.Checked = false);
+                Assert.Equal(VsErrorType.CannotControlScheduledTasks, issue.ErrorType);
             }
         }
 

@@ -33,12 +33,18 @@ namespace Torvarel.VpnShield.Tests
 
             TestStorage.Write("wlan.txt", null);
             Assert.Empty(Load());
+            TestProgram.Wifi("[Wi-Fi]\nHomeNet secured connected\n");
         }
 
         [Fact]
         public void AChangeOfTheWifiFileReachesTheWatcher()
         {
             var service = TestProgram.Service<IWlanWatcherService>();
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                service.UnregisterService();
+                service.RegisterService();
+            }).Wait();
             var notifications = new BlockingCollection<WlanConnectionStateChangedArgs>();
             EventHandler<WlanConnectionStateChangedArgs> handler = (sender, args) => notifications.Add(args);
             service.OnWlanStateChanged += handler;

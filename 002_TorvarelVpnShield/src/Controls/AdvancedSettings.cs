@@ -168,15 +168,21 @@ namespace Torvarel.VpnShield.Controls
 			{
 				this.ToggleLoading(true);
 				// Waiting blocks the UI thread for up to WaitToTaskTimeout; a timeout does not
-				// throw, so the save may still finish after loading is turned off.
-				using (var task = Task.Factory.StartNew(() => { 
+				// throw, so the save may still finish after loading is turned off, and the task is
+				// disposed only once it has finished.
+				var task = Task.Factory.StartNew(() => { 
 					DataManager.UpdateDefaultEntriesStrategy((VpnStrategy)strategy);
 					Settings.DefaultVpnStrategy = (VpnStrategyUi)strategy;
 					Settings.Save();
-				}))
-					task.Wait(Settings.WaitToTaskTimeout);
+				});
+				if (task.Wait(Settings.WaitToTaskTimeout))
+					task.Dispose();
 			}
 			catch (VsException ex)
+			{
+				State.HandleException(ex);
+			}
+			catch (AggregateException ex)
 			{
 				State.HandleException(ex);
 			}

@@ -100,7 +100,7 @@ namespace Torvarel.VpnShield.Controls
 
 				// The call runs on a worker task, but Wait blocks the UI thread until it finishes
 				// or the timeout passes, so the dialog does not repaint meanwhile.
-				using (var task = Task.Factory.StartNew(state =>
+				var task = Task.Factory.StartNew(state =>
 				{
 					// Both passwords are read on the UI thread and passed in as state, because the
 					// task must not touch the text boxes.
@@ -108,12 +108,12 @@ namespace Torvarel.VpnShield.Controls
 
 					this.TorvarelApi.ChangePassword(values[0], values[1], ref error);
 				}
-				, new string[] { this.OldPassword, this.NewPassword1 }))
-				{
-					// If the timeout expires first, error may still be null and the change is
-					// reported as a success even though the server has not answered.
-					task.Wait(Settings.WaitToServerResponseTimeout);
-				}
+				, new string[] { this.OldPassword, this.NewPassword1 });
+				// A server that has not answered when the timeout expires fails the change.
+				if (task.Wait(Settings.WaitToServerResponseTimeout))
+					task.Dispose();
+				else
+					error = new Error { Code = GenericError.Unknown };
 			}
 			finally { this.ToggleLoading(_ctrLoadingLabel); }
 

@@ -199,7 +199,7 @@ namespace Torvarel.VpnShield.Controls
 			{
 				this.ToggleLoading(_ctrLoadingLabel, Strings.ReportTicketLoadMessage);
 
-				using (var task = Task.Factory.StartNew((state) =>
+				var task = Task.Factory.StartNew((state) =>
 				{
 					var args = state as object[];
 
@@ -208,12 +208,14 @@ namespace Torvarel.VpnShield.Controls
 					// worker. The lambda captures the local error, so the ref write lands in the
 					// same variable checked after Wait.
 					TorvarelApi.ReportTicket((string)args[0], (string)args[1], (DateTime)args[2], (string)args[3], (string)args[4], (string)args[5], (bool)args[6], ref error);
-				}, new object[] { TicketUserName, TicketEmail, SubscriptionExpirationDate, TicketAssistanceType.Value.ToString(), TicketComment, TicketScreenshot, TicketAddStatistics }))
-				{
-					// This blocks the UI thread for up to 300 seconds while the ticket is sent. If
-					// ReportTicket throws, Wait rethrows it wrapped in an AggregateException.
-					task.Wait(TimeSpan.FromSeconds(300));
-				}
+				}, new object[] { TicketUserName, TicketEmail, SubscriptionExpirationDate, TicketAssistanceType.Value.ToString(), TicketComment, TicketScreenshot, TicketAddStatistics });
+				// This blocks the UI thread for up to 300 seconds while the ticket is sent; a ticket
+				// not sent by then fails. If ReportTicket throws, Wait rethrows it wrapped in an
+				// AggregateException.
+				if (task.Wait(TimeSpan.FromSeconds(300)))
+					task.Dispose();
+				else
+					error = new Error { Code = GenericError.Unknown };
 			}
 			finally
 			{

@@ -90,18 +90,23 @@ namespace Torvarel.VpnShield.Controls
                 try
                 {
                     this.ToggleLoading(true);
-                    using (var task = Task.Factory.StartNew(() =>
+                    var task = Task.Factory.StartNew(() =>
                     {
                         Settings.StartAutomatically = _ctrCheckBoxStartAuto.Checked;
                         Settings.ReconnectAutomatically = _ctrCheckBoxReconnectAuto.Checked;
                         Settings.ConnectAutomatically = _ctrCheckBoxConnectAuto.Checked;
                         Settings.Save();
-                    }))
+                    });
+                    if (task.Wait(Settings.WaitToTaskTimeout))
                     {
-                        task.Wait(Settings.WaitToTaskTimeout);
+                        task.Dispose();
                     }
                 }
                 catch (VsException ex)
+                {
+                    State.HandleException(ex);
+                }
+                catch (AggregateException ex)
                 {
                     State.HandleException(ex);
                 }
@@ -125,7 +130,7 @@ namespace Torvarel.VpnShield.Controls
             try
             {
                 this.ToggleLoading(true);
-                using (var task = Task.Factory.StartNew(() =>
+                var task = Task.Factory.StartNew(() =>
                 {
                     using (var logonTask = new ApplicationLogOnTask())
                     {
@@ -138,13 +143,18 @@ namespace Torvarel.VpnShield.Controls
                             logonTask.Remove();
                         }
                     }
-                }))
+                });
+                if (task.Wait(Settings.WaitToTaskTimeout))
                 {
-                    task.Wait(Settings.WaitToTaskTimeout);
+                    task.Dispose();
                 }
 
             }
             catch (VsException ex)
+            {
+                State.HandleException(ex);
+            }
+            catch (AggregateException ex)
             {
                 State.HandleException(ex);
             }

@@ -115,7 +115,7 @@ namespace Torvarel.VpnShield.Controls
 
                 Settings.OnPropertyChanged -= OnSettings_PropertyChanged;
 
-                _iconProcessingTimer.Stop();
+                _iconProcessingTimer?.Stop();
 
                 using (_iconProcessingTimer) { }
                 _iconProcessingTimer = null;
@@ -375,9 +375,9 @@ namespace Torvarel.VpnShield.Controls
         {
             string text = (_ctrNotifyIcon.Tag ?? string.Empty).ToString();
 
-            // Only messages over 250 characters open a message box on click, since shorter ones
-            // already fit in the balloon.
-            if (text.IsValid() && text.Length > 250)
+            // Only messages that FormatNotifyText shortens open a message box on click, since
+            // shorter ones already fit in the balloon.
+            if (text.IsValid() && text.Length >= 224)
             {
                 WinForms.MessageBox.Show(ParentForm, text, _ctrNotifyIcon.BalloonTipTitle, WinForms.MessageBoxButtons.OK, WinForms.MessageBoxIcon.Information);
             }
@@ -409,9 +409,10 @@ namespace Torvarel.VpnShield.Controls
                 {
                     icon = GetNotifyIcon("IcoAppConnected");
                 }
-                // GetNotifyIcon already returns a clone, so this clone is a second copy and the
-                // old tray icon is not disposed here.
-                _ctrNotifyIcon.Icon = icon.Clone() as System.Drawing.Icon;
+                // GetNotifyIcon already returns a clone, which replaces the old tray icon; the old
+                // one is disposed, as in UpdateIcon.
+                using (_ctrNotifyIcon.Icon) { }
+                _ctrNotifyIcon.Icon = icon;
             };
 
             if (InvokeRequired) Invoke(action); else action();

@@ -14,12 +14,13 @@ namespace Torvarel.VpnShield.Controls
 		public string Display { get; set; }
 
 		/// <summary>
-		/// Equality compares hash codes, so records with equal Values match whatever their Display
-		/// text.
+		/// Records with equal Values match whatever their Display text; a record without a Value
+		/// matches only itself.
 		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return obj != null && obj.GetHashCode() == GetHashCode();
+			var other = obj as PairRecord;
+			return other != null && (Value == null ? ReferenceEquals(this, other) : Value.Equals(other.Value));
 		}
 
 		public override int GetHashCode()

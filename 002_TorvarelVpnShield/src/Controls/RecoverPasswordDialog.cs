@@ -82,11 +82,14 @@ namespace Torvarel.VpnShield.Controls
 				// The request runs on a worker task while the UI thread blocks in Wait, so the
 				// dialog does not repaint until the task ends or the timeout passes.
 				Task task = Task.Factory.StartNew((state) => { TorvarelApi.RecoverPassword((String)state, ref error); }, _ctrTextBoxEmail.Text);
-				// If the timeout passes, the task keeps running and error stays null, so a
-				// timed-out request is reported as success.
+				// If the timeout passes, the task keeps running and the request fails.
 				if (task.Wait(Settings.WaitToServerResponseTimeout))
 				{
 					task.Dispose();
+				}
+				else
+				{
+					error = new Error { Code = GenericError.Unknown };
 				}
 			}
 			finally

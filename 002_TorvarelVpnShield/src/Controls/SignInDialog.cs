@@ -130,14 +130,16 @@ namespace Torvarel.VpnShield.Controls
 				{
 					task.Dispose();
 				}
+				else
+				{
+					error = new Error { Code = GenericError.Unknown };
+				}
 			}
 			finally
 			{
 				this.ToggleLoading(_ctrLoadingLabel);
 			}
 
-			// A null error covers both success and a wait that ran out, so either path closes the
-			// dialog with OK.
 			if (error == null)
 			{
 				Close(DialogResult.OK);

@@ -130,16 +130,18 @@ namespace Torvarel.VpnShield.Controls
                 this.ToggleLoading(_ctrLoadingLabel, Strings.RegisterUserLoadMessage);
                 
                 // wait until the account is registered in the service
-                System.Threading.Tasks.Task.Factory.StartNew(state => {
+                if (!System.Threading.Tasks.Task.Factory.StartNew(state => {
                     // The arguments are captured into an array when the task is created, so the
                     // worker never reads the text boxes from a background thread.
                     string[] args = (string[]) state;
                     
                     // Runs on a worker thread; error is captured by the lambda and only read after
-                    // Wait returns. If the wait times out, error may still be null and the dialog
-                    // closes with OK.
+                    // Wait returns. If the wait times out, the registration fails.
                     this.TorvarelApi.Register(args[0], args[1], args[2], ref error);
-                }, new string[] { UserName, Password1, Email }).Wait(Settings.WaitToServerResponseTimeout);
+                }, new string[] { UserName, Password1, Email }).Wait(Settings.WaitToServerResponseTimeout))
+                {
+                    error = new Common.Models.Error { Code = Common.Models.GenericError.Unknown };
+                }
             }
             finally
             {

@@ -108,17 +108,20 @@ namespace Torvarel.VpnShield.Controls
         {
           this.ToggleLoading(true);
 
-          using (var task = Task.Factory.StartNew(delegate
+          var task = Task.Factory.StartNew<IWinStoreApplicationWrapper>(() => new WinStoreApplicationWrapper());
+          // Wait returns after the timeout even when the constructor is still running; the
+          // wrapper is then left unset, and the next activation tries again.
+          if (task.Wait(Settings.WaitToTaskTimeout))
           {
-            WinStoreApp = new WinStoreApplicationWrapper();
-          }))
-          {
-              // Wait returns after the timeout even when the constructor is still running; the
-              // task then keeps going and may assign WinStoreApp later from another thread.
-              task.Wait(Settings.WaitToTaskTimeout);
+            WinStoreApp = task.Result;
+            task.Dispose();
           }
         }
         catch (VsException e)
+        {
+          State.HandleException(e);
+        }
+        catch (AggregateException e)
         {
           State.HandleException(e);
         }
@@ -169,9 +172,9 @@ namespace Torvarel.VpnShield.Controls
         _ctrButtonSignOut.Visible = false;
       }
 
-      // WinStoreApp can still be null here if the constructor task did not finish within the
-      // timeout or threw, because Wait returns false or rethrows without assigning it.
-      if (WinStoreApp.CanInstall)
+      // WinStoreApp is still null here if the constructor task did not finish within the
+      // timeout or threw; the store section then stays hidden.
+      if (WinStoreApp != null && WinStoreApp.CanInstall)
       {
         if (!WinStoreApp.IsAssemblyLoaded)
         {
@@ -192,6 +195,8 @@ namespace Torvarel.VpnShield.Controls
         {
           _ctrButtonBuy.Visible = false;
           _ctrLabelSubscriptionHelp2.Visible = false;
+          _ctrButtonInstallOpen.Visible = true;
+          _ctrLabelSubscriptionHelp1.ResetForeColor();
 
           if (WinStoreApp.IsInstalled)
           {

@@ -140,15 +140,14 @@ namespace Torvarel.VpnShield.Tools.Services
 
         private void FireAppCriticalIssue(VsException data)
         {
-            if (mOnAppCriticalIssue != null)
+            var appCriticalIssue = mOnAppCriticalIssue;
+            if (appCriticalIssue != null)
             {
                 try
                 {
                     //! IMPORTANT: Try to dispatch event from the separate thread. Otherwise application
                     //! may freeze when communication channel is closing.
-                    WaitCallback waiCallback = (state) => mOnAppCriticalIssue.DynamicInvoke(this, new GenericEventArgs<VsException>(data));
-                    // The handler is read again when the work item runs, so it may have changed
-                    // since the null check above.
+                    WaitCallback waiCallback = (state) => appCriticalIssue.DynamicInvoke(this, new GenericEventArgs<VsException>(data));
                     ThreadPool.QueueUserWorkItem(waiCallback);
                 }
                 catch (Exception exc)
@@ -190,13 +189,14 @@ namespace Torvarel.VpnShield.Tools.Services
 
         private void FireSubscribeExpired()
         {
-            if (mOnSubscribeExpired != null)
+            var subscribeExpired = mOnSubscribeExpired;
+            if (subscribeExpired != null)
             {
                 try
                 {
                     //! IMPORTANT: Try to dispatch event from the separate thread. Otherwise application
                     //! may freeze when communication channel is closing.
-                    WaitCallback waiCallback = (state) => mOnSubscribeExpired.DynamicInvoke(this, new GenericEventArgs<Subscription>());
+                    WaitCallback waiCallback = (state) => subscribeExpired.DynamicInvoke(this, new GenericEventArgs<Subscription>());
                     ThreadPool.QueueUserWorkItem(waiCallback);
                 }
                 catch (Exception exc)
@@ -282,7 +282,7 @@ namespace Torvarel.VpnShield.Tools.Services
                 // Only reconnects on a disconnect, and only while a physical network exists.
                 if (Settings.ReconnectAutomatically && args.State == VpnState.Disconnected)
                 {
-                    ReconnectAutomatically(args.Entry.Id);
+                    ReconnectAutomatically(args.Entry);
                 }
             }
         }

@@ -25,12 +25,13 @@ namespace Torvarel.VpnShield.Tools.Services
 
     private void FireSubscriptionChanged(VsCommand data)
     {
-      if (OnSubscriptionChanged != null)
+      var subscriptionChanged = OnSubscriptionChanged;
+      if (subscriptionChanged != null)
       {
         try
         {
           // Handlers run on a pool thread; exceptions they throw are not caught here.
-          ThreadPool.QueueUserWorkItem(state => OnSubscriptionChanged(this, new GenericEventArgs<VsCommand>(data)));
+          ThreadPool.QueueUserWorkItem(state => subscriptionChanged(this, new GenericEventArgs<VsCommand>(data)));
         }
         catch (Exception ex)
         {

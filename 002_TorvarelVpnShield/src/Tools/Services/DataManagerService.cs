@@ -63,14 +63,15 @@ namespace Torvarel.VpnShield.Tools.Services
 
         private void FireBeginWorkAction(WorkActionType actionType, Guid entryId)
         {
-            if (OnBeginWorkAction == null)
+            var beginWorkAction = OnBeginWorkAction;
+            if (beginWorkAction == null)
             {
                 return;
             }
 
             try
             {
-                ThreadPool.QueueUserWorkItem(state => OnBeginWorkAction(this, new WorkActionEventArgs(actionType, entryId)));
+                ThreadPool.QueueUserWorkItem(state => beginWorkAction(this, new WorkActionEventArgs(actionType, entryId)));
             }
             catch (Exception e)
             {
@@ -83,14 +84,15 @@ namespace Torvarel.VpnShield.Tools.Services
 
         private void FireEndWorkAction(WorkActionType actionType, Guid entryId)
         {
-            if (OnEndWorkAction == null)
+            var endWorkAction = OnEndWorkAction;
+            if (endWorkAction == null)
             {
                 return;
             }
 
             try
             {
-                ThreadPool.QueueUserWorkItem(state => OnEndWorkAction(this, new WorkActionEventArgs(actionType, entryId)));
+                ThreadPool.QueueUserWorkItem(state => endWorkAction(this, new WorkActionEventArgs(actionType, entryId)));
             }
             catch (Exception e)
             {

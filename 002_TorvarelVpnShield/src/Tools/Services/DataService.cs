@@ -40,22 +40,28 @@ namespace Torvarel.VpnShield.Tools.Services
             get
             {
                 // Double-checked lazy load: the outer test skips the lock once loaded, the inner
-                // test stops two threads that both saw null from loading twice.
-                if (_interfaces == null)
+                // test stops two threads that both saw null from loading twice. The field is read
+                // once and set only after the load, so a reset meanwhile or a load in progress is
+                // never seen here.
+                var interfaces = _interfaces;
+                if (interfaces == null)
                 {
                     lock (_lockerInterfaces)
                     {
                         if (_interfaces == null)
                         {
-                            _interfaces = new WlanInterfaces();
-                            _interfaces.Load();
+                            interfaces = new WlanInterfaces();
+                            interfaces.Load();
+                            _interfaces = interfaces;
                         }
+
+                        interfaces = _interfaces;
                     }
                 }
 
                 // Runs on every read, so each call can pick a different interface or network
                 // without reloading; only ResetInterfaces forces a fresh load.
-                var optimalInterface = _interfaces.FindOptimalInterface();
+                var optimalInterface = interfaces.FindOptimalInterface();
 
                 // Null when no valid interface is found, so callers must tolerate a null network.
                 return optimalInterface.IsValid() ? optimalInterface.FindOptimalNetwork() : null;
@@ -101,7 +107,8 @@ namespace Torvarel.VpnShield.Tools.Services
             {
                 // With no valid Wi-Fi network, falls back to plain availability, so a wired-only
                 // connection counts as securable whenever it is available.
-                return Network.IsValid() ? Network.Security : IsNetworkAvailable;
+                var network = Network;
+                return network.IsValid() ? network.Security : IsNetworkAvailable;
             }
         }
 
@@ -109,19 +116,23 @@ namespace Torvarel.VpnShield.Tools.Services
         {
             get
             {
-                if (_entries == null)
+                var entries = _entries;
+                if (entries == null)
                 {
                     lock (_lockerEntries)
                     {
                         if (_entries == null)
                         {
-                            _entries = new VpnEntries();
-                            _entries.Load();
+                            entries = new VpnEntries();
+                            entries.Load();
+                            _entries = entries;
                         }
+
+                        entries = _entries;
                     }
                 }
 
-                return _entries;
+                return entries;
             }
         }
 

@@ -56,8 +56,9 @@ namespace Torvarel.VpnShield.Tools.Services
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                VsLogger.Warning("SettingsService.RegisterService: {0}", ex);
             }
 
             var entries = Data.Entries;
@@ -108,14 +109,15 @@ namespace Torvarel.VpnShield.Tools.Services
 
         private void FirePropertyChanged(string property)
         {
-            if (OnPropertyChanged == null)
+            var propertyChanged = OnPropertyChanged;
+            if (propertyChanged == null)
             {
                 return;
             }
 
             try
             {
-                ThreadPool.QueueUserWorkItem(state => OnPropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(property)));
+                ThreadPool.QueueUserWorkItem(state => propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(property)));
             }
             catch (Exception e)
             {

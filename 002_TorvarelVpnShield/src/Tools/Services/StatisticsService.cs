@@ -152,9 +152,12 @@ namespace Torvarel.VpnShield.Tools.Services
 
     public void EndConnect(VpnEntry entry)
     {
-      // The lookup runs without locking _statistics and picks the newest record with this name,
-      // even one already closed or a failure.
-      var lastElement = _statistics.LastOrDefault(item => item.Info.VpnName == entry.ToString());
+      // The lookup picks the newest record with this name, even one already closed or a failure.
+      var lastElement = default(Statistics);
+      lock (_statistics)
+      {
+        lastElement = _statistics.LastOrDefault(item => item.Info.VpnName == entry.ToString());
+      }
       if (lastElement == null)
       {
         // With no matching connect record, a disconnect-only record with no begin date is added.
@@ -183,7 +186,10 @@ namespace Torvarel.VpnShield.Tools.Services
             VpnType         = entry.IsCustomVpn() ? 0 : 1
           }
         };
-        _statistics.Add(lastElement);
+        lock (_statistics)
+        {
+          _statistics.Add(lastElement);
+        }
       }
       else
       {
@@ -199,7 +205,10 @@ namespace Torvarel.VpnShield.Tools.Services
     public Statistics[] GetStatistics()
     {
       // Returns a shallow copy: the array is new but shares its record objects with the list.
-      return _statistics.ToArray();
+      lock (_statistics)
+      {
+        return _statistics.ToArray();
+      }
     }
     #endregion
 
@@ -259,14 +268,18 @@ namespace Torvarel.VpnShield.Tools.Services
             File.Delete(this.StatisticsFile);
           }
 
-          //// shrink list capacity, limit capacity.
-          while (_statistics.Count > MaxStatisticsCount)
+          var statisticsJson = default(string);
+          lock (_statistics)
           {
-            _statistics.RemoveAt(0);
-          }
+            //// shrink list capacity, limit capacity.
+            while (_statistics.Count > MaxStatisticsCount)
+            {
+              _statistics.RemoveAt(0);
+            }
 
-          //// create new statistics file
-          var statisticsJson = _statistics.ToArray().ToJson();
+            //// create new statistics file
+            statisticsJson = _statistics.ToArray().ToJson();
+          }
           using (var stream = File.Open(this.StatisticsFile, FileMode.Create))
           {
             //// save as UTF8 string

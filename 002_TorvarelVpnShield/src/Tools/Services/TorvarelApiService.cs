@@ -38,13 +38,14 @@ namespace Torvarel.VpnShield.Tools.Services
     /// <param name="data">Login of the logged-in user.</param>
     private void FireUserLogIn(string data)
     {
-      if (OnUserLogIn != null)
+      var userLogIn = OnUserLogIn;
+      if (userLogIn != null)
       {
         try
         {
           // Handlers run on a thread-pool thread, so subscribers must marshal to the UI thread
           // themselves; the catch only covers queueing, not exceptions thrown by handlers.
-          ThreadPool.QueueUserWorkItem(state => OnUserLogIn(this, new GenericEventArgs<string>(data)));
+          ThreadPool.QueueUserWorkItem(state => userLogIn(this, new GenericEventArgs<string>(data)));
         }
         catch (Exception ex)
         {
@@ -66,12 +67,13 @@ namespace Torvarel.VpnShield.Tools.Services
     /// </summary>
     private void FireUserLogOut()
     {
-      if (OnUserLogOut != null)
+      var userLogOut = OnUserLogOut;
+      if (userLogOut != null)
       {
         try
         {
           // Raised on a pool thread with empty event args; subscribers get no login here.
-          ThreadPool.QueueUserWorkItem(state => OnUserLogOut(this, new GenericEventArgs<string>()));
+          ThreadPool.QueueUserWorkItem(state => userLogOut(this, new GenericEventArgs<string>()));
         }
         catch (Exception ex)
         {
@@ -94,13 +96,14 @@ namespace Torvarel.VpnShield.Tools.Services
     /// <param name="data">Subscription information.</param>
     private void FireSubscribeLoaded(Subscription data)
     {
-      if (OnSubscribeLoaded != null)
+      var subscribeLoaded = OnSubscribeLoaded;
+      if (subscribeLoaded != null)
       {
         try
         {
           // The same Subscription object passed to the caller is handed to handlers on another
           // thread.
-          ThreadPool.QueueUserWorkItem(state => OnSubscribeLoaded(this, new GenericEventArgs<Subscription>(data)));
+          ThreadPool.QueueUserWorkItem(state => subscribeLoaded(this, new GenericEventArgs<Subscription>(data)));
         }
         catch (Exception ex)
         {
@@ -352,8 +355,7 @@ namespace Torvarel.VpnShield.Tools.Services
       var response = VsServicesLocator.GetService<IVpnApiServer>().ReportTicket(Settings.AccSessionId, login, email, expirationDate, topic, question, screenshot, statistics);
       if (response.IsNotValid())
       {
-        // Unlike the other calls, a failed ticket does not fill error; the caller gets only false.
-        VsLogger.Error("ReportTicket Error:\r\n\tUser: {0}\r\n\tError: {1}", Settings.AccLogin, response.Error);
+        VsLogger.Error("ReportTicket Error:\r\n\tUser: {0}\r\n\tError: {1}", Settings.AccLogin, error = response.Error);
 
         return false;
       }

@@ -8,7 +8,6 @@ namespace Torvarel.VpnShield.Tools.Services
     [VsService(typeof(IVpnWatcherService), typeof(VpnWatcherService))]
     public class VpnWatcherService : IVpnWatcherService
     {
-        [ThreadStatic]
         private static VpnWatcher _watcher;
 
 

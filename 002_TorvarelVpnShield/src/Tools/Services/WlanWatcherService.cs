@@ -13,10 +13,8 @@ namespace Torvarel.VpnShield.Tools.Services
 		#region Private Properties
 
 		/// <summary>
-		/// ThreadStatic gives each thread its own watcher, and the constructor fills it only on the
-		/// constructing thread.
+		/// One watcher for every thread, made by the first constructor.
 		/// </summary>
-		[ThreadStatic]
 		static WlanWatcher _watcher = null;
 
 		#endregion
