@@ -97,7 +97,11 @@ namespace Torvarel.VpnShield.Tests
             var actions = new BlockingCollection<Tuple<WorkActionType, bool>>();
             var states = new BlockingCollection<VpnState>();
             EventHandler<WorkActionEventArgs> onAction = (sender, args) => actions.Add(Tuple.Create(args.Type, manager.ProcessingEntries.HasConnecting));
-            EventHandler<VpnConnectionStateChangedArgs> onState = (sender, args) => states.Add(args.State);
+            EventHandler<VpnConnectionStateChangedArgs> onState = (sender, args) =>
+            {
+                if (args.Entry?.Id == id)
+                    states.Add(args.State);
+            };
             manager.OnBeginWorkAction += onAction;
             manager.OnEndWorkAction += onAction;
             watcher.OnStateChanged += onState;
