@@ -14,10 +14,10 @@ done
 for dir in */bin/Release/net48 tests/*/bin/Release/net48; do
   [ -d "$dir" ] && cp stubs/bin/*.so "$dir/"
 done
-# The store-app plug-in (part 006) and its WinRT stand-in go beside the program.
-cp 006_TorvarelVpnShieldWinStore/bin/Release/net48/{Torvarel.VpnShield.WinStore,Windows}.dll 002_TorvarelVpnShield/bin/Release/net48/
+# The store-app plug-in and its WinRT stand-in go beside the program.
+cp Torvarel.VpnShield.WinStore/bin/Release/net48/{Torvarel.VpnShield.WinStore,Windows}.dll Torvarel.VpnShield/bin/Release/net48/
 # The Task Scheduler stand-in takes the place of the TaskScheduler package's assembly at run time.
-for dir in 002_TorvarelVpnShield/bin/Release/net48 tests/*/bin/Release/net48; do
+for dir in Torvarel.VpnShield/bin/Release/net48 tests/*/bin/Release/net48; do
   cp stubs/TaskScheduler/bin/Release/net48/Microsoft.Win32.TaskScheduler.dll "$dir/"
 done
 
@@ -27,7 +27,7 @@ packages="$(dotnet nuget locals global-packages -l | sed 's/^global-packages: */
 runner=tests/Torvarel.VpnShield.Tests/bin/runner
 mkdir -p "$runner"
 cp "$packages"/xunit.runner.console/2.9.3/tools/net48/* "$runner/"
-cp 002_TorvarelVpnShield/App.config "$runner/xunit.console.exe.config"
+cp Torvarel.VpnShield/App.config "$runner/xunit.console.exe.config"
 tests=tests/Torvarel.VpnShield.Tests/bin/Release/net48/Torvarel.VpnShield.Tests.dll
 log="$(mktemp)"
 trap 'rm -f "$log"' EXIT

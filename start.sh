@@ -7,7 +7,7 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-exe=002_TorvarelVpnShield/bin/Release/net48/Torvarel.VpnShield.exe
+exe=Torvarel.VpnShield/bin/Release/net48/Torvarel.VpnShield.exe
 [ -f "$exe" ] || { echo "Run ./build.sh first." >&2; exit 1; }
 export PATH="$PWD/stubs:$PATH"
 
