@@ -384,9 +384,9 @@ namespace Torvarel.VpnShield {
             }
         }
         
-        public static string ErrorCannotDelateVpnTpl {
+        public static string ErrorCannotDeleteVpnTpl {
             get {
-                return ResourceManager.GetString("ErrorCannotDelateVpnTpl", resourceCulture);
+                return ResourceManager.GetString("ErrorCannotDeleteVpnTpl", resourceCulture);
             }
         }
         
@@ -396,9 +396,9 @@ namespace Torvarel.VpnShield {
             }
         }
         
-        public static string ErrorCreateDelateLaunchTask {
+        public static string ErrorCreateDeleteLaunchTask {
             get {
-                return ResourceManager.GetString("ErrorCreateDelateLaunchTask", resourceCulture);
+                return ResourceManager.GetString("ErrorCreateDeleteLaunchTask", resourceCulture);
             }
         }
         
@@ -528,9 +528,9 @@ namespace Torvarel.VpnShield {
             }
         }
         
-        public static string NoSigned {
+        public static string NotSigned {
             get {
-                return ResourceManager.GetString("NoSigned", resourceCulture);
+                return ResourceManager.GetString("NotSigned", resourceCulture);
             }
         }
         
@@ -582,9 +582,9 @@ namespace Torvarel.VpnShield {
             }
         }
         
-        public static string PleaseSigIn {
+        public static string PleaseSignIn {
             get {
-                return ResourceManager.GetString("PleaseSigIn", resourceCulture);
+                return ResourceManager.GetString("PleaseSignIn", resourceCulture);
             }
         }
         
@@ -594,9 +594,9 @@ namespace Torvarel.VpnShield {
             }
         }
         
-        public static string PrtoductName {
+        public static string ProductName {
             get {
-                return ResourceManager.GetString("PrtoductName", resourceCulture);
+                return ResourceManager.GetString("ProductName", resourceCulture);
             }
         }
         

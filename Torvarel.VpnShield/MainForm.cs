@@ -90,7 +90,7 @@ namespace Torvarel.VpnShield
             _ctrTabGeneral.Text = Strings.General;
             _ctrTabSubscription.Text = Strings.Subscription;
             _ctrTabAdvanced.Text = Strings.Advanced;
-            this.Text = Strings.PrtoductName;
+            this.Text = Strings.ProductName;
 
         }
 
@@ -215,11 +215,11 @@ namespace Torvarel.VpnShield
         {
             // Each tab page must hold an IWorkflowControl as its first child, or the Deactivate
             // and Activate calls fail.
-            Control sc = _ctrTabs.SelectedTab.Controls[0];
+            Control selectedControl = _ctrTabs.SelectedTab.Controls[0];
             if (_currSelTab == null)
-                _currSelTab = sc as IWorkflowControl;
+                _currSelTab = selectedControl as IWorkflowControl;
             _prevSelTab = _currSelTab;
-            _currSelTab = sc as IWorkflowControl;
+            _currSelTab = selectedControl as IWorkflowControl;
             _prevSelTab.Deactivate();
             _currSelTab.Activate();
         }
@@ -345,7 +345,7 @@ namespace Torvarel.VpnShield
             this.Name = "MainForm";
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Text = Strings.PrtoductName;
+            this.Text = Strings.ProductName;
             this.WindowState = FormWindowState.Minimized;
             this.FormClosing += new FormClosingEventHandler(this.On_FormClosing);
             this.Load += new EventHandler(this.On_Load);

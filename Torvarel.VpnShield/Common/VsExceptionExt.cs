@@ -21,41 +21,41 @@ namespace Torvarel.VpnShield.Common
                 case VsErrorType.LaunchTaskNotCreated:
                     // A launch task error needs no entry, so it returns a fixed text with no
                     // lookup.
-                    return VpnShield.Strings.ErrorCreateDelateLaunchTask;
+                    return VpnShield.Strings.ErrorCreateDeleteLaunchTask;
 
                 default:
                     {
-                        var EntryName = extensible.EntryName;
+                        var entryName = extensible.EntryName;
 
                         // When the exception has no usable name, the name is taken from the cached
                         // entry for EntryId.
-                        if (EntryName.IsNotValid())
+                        if (entryName.IsNotValid())
                         {
                             var SourceEntry = VsServicesLocator.GetService<IDataService>().GetCachedEntry(extensible.EntryId);
 
-                            EntryName = SourceEntry.Name;
+                            entryName = SourceEntry.Name;
                         }
 
                         // Only these four types get an entry-specific template. Other types still
                         // do the lookup above but then return Message.
                         if (VsErrorType.CreateVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotCreateVpnTpl, EntryName);
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotCreateVpnTpl, entryName);
                         }
 
                         if (VsErrorType.DeleteVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDelateVpnTpl, EntryName);
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDeleteVpnTpl, entryName);
                         }
 
                         if (VsErrorType.ConnectVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotConnectVpnTpl, EntryName);
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotConnectVpnTpl, entryName);
                         }
 
                         if (VsErrorType.DisconnectVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDisconnectVpnTpl, EntryName);
+                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDisconnectVpnTpl, entryName);
                         }
                     }
 

@@ -13,7 +13,7 @@ namespace Torvarel.VpnShield.Controls
 	{
 		private System.ComponentModel.IContainer components = null;
 		private System.Windows.Forms.TableLayoutPanel _ctrLayout;
-		private ContactUsLink contactUsLink1;
+		private ContactUsLink _ctrContactUsLink;
 		private System.Windows.Forms.Label _ctrLabel1;
 		private System.Windows.Forms.CheckBox _ctrCheckBoxUseCustomVpn;
 		private System.Windows.Forms.ComboBox _ctrComboBoxCustomVpns;
@@ -212,7 +212,7 @@ namespace Torvarel.VpnShield.Controls
 		{
 			this._ctrLayout = new System.Windows.Forms.TableLayoutPanel();
 			this._ctrLabel1 = new System.Windows.Forms.Label();
-			this.contactUsLink1 = new Torvarel.VpnShield.Controls.ContactUsLink();
+			this._ctrContactUsLink = new Torvarel.VpnShield.Controls.ContactUsLink();
 			this._ctrCheckBoxUseCustomVpn = new System.Windows.Forms.CheckBox();
 			this._ctrComboBoxCustomVpns = new System.Windows.Forms.ComboBox();
 			this._ctrLabel2 = new System.Windows.Forms.Label();
@@ -227,7 +227,7 @@ namespace Torvarel.VpnShield.Controls
 			this._ctrLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 130F));
 			this._ctrLayout.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 			this._ctrLayout.Controls.Add(this._ctrLabel1, 0, 0);
-			this._ctrLayout.Controls.Add(this.contactUsLink1, 0, 7);
+			this._ctrLayout.Controls.Add(this._ctrContactUsLink, 0, 7);
 			this._ctrLayout.Controls.Add(this._ctrCheckBoxUseCustomVpn, 0, 1);
 			this._ctrLayout.Controls.Add(this._ctrComboBoxCustomVpns, 0, 2);
 			this._ctrLayout.Controls.Add(this._ctrLabel2, 0, 4);
@@ -258,15 +258,15 @@ namespace Torvarel.VpnShield.Controls
 			this._ctrLabel1.TabIndex = 1;
 			this._ctrLabel1.Text = "While we recommend using our own VPN Shield subscription service, you can use your own existing VPN service instead. To do this, check the box below and select your service from the list.";
 			// 
-			// contactUsLink1
+			// _ctrContactUsLink
 			// 
-			this.contactUsLink1.BackColor = System.Drawing.Color.Transparent;
-			this._ctrLayout.SetColumnSpan(this.contactUsLink1, 2);
-			this.contactUsLink1.Dock = System.Windows.Forms.DockStyle.Fill;
-			this.contactUsLink1.Location = new System.Drawing.Point(3, 197);
-			this.contactUsLink1.Name = "contactUsLink1";
-			this.contactUsLink1.Size = new System.Drawing.Size(464, 16);
-			this.contactUsLink1.TabIndex = 0;
+			this._ctrContactUsLink.BackColor = System.Drawing.Color.Transparent;
+			this._ctrLayout.SetColumnSpan(this._ctrContactUsLink, 2);
+			this._ctrContactUsLink.Dock = System.Windows.Forms.DockStyle.Fill;
+			this._ctrContactUsLink.Location = new System.Drawing.Point(3, 197);
+			this._ctrContactUsLink.Name = "_ctrContactUsLink";
+			this._ctrContactUsLink.Size = new System.Drawing.Size(464, 16);
+			this._ctrContactUsLink.TabIndex = 0;
 			// 
 			// _ctrCheckBoxUseCustomVpn
 			// 

@@ -102,18 +102,18 @@ namespace Torvarel.VpnShield.Controls
 			// encoder also adds its own entry after it. For example, with BMP (*.BMP;*.DIB) and
 			// JPEG (*.JPG;*.JPEG) encoders, entry 0 ends with "*.BMP;*.DIB;*.JPG;*.JPEG", followed
 			// by one entry per codec.
-			foreach (var encocer in ImageCodecInfo.GetImageEncoders())
+			foreach (var encoder in ImageCodecInfo.GetImageEncoders())
 			{
 				if (images.Count == 0)
 				{
-					images.Add(string.Format(CultureInfo.InvariantCulture, Strings.AttachedImageFilesTpl, encocer.FilenameExtension));
+					images.Add(string.Format(CultureInfo.InvariantCulture, Strings.AttachedImageFilesTpl, encoder.FilenameExtension));
 				}
 				else
 				{
-					images[0] = string.Format(CultureInfo.InvariantCulture, "{0};{1}", images[0], encocer.FilenameExtension);
+					images[0] = string.Format(CultureInfo.InvariantCulture, "{0};{1}", images[0], encoder.FilenameExtension);
 				}
 
-				images.Add(string.Format(CultureInfo.InvariantCulture, Strings.AttachedFilesTpl, encocer.FormatDescription, encocer.FilenameExtension));
+				images.Add(string.Format(CultureInfo.InvariantCulture, Strings.AttachedFilesTpl, encoder.FormatDescription, encoder.FilenameExtension));
 			}
 			// OpenFileDialog expects alternating "description|pattern" parts, so both templates
 			// must each produce exactly one such pair.
@@ -148,7 +148,7 @@ namespace Torvarel.VpnShield.Controls
 		{
 			_ctrButtonSubmit.Enabled = (IsValidAssistanceType && IsValidComment && IsValidEmail);
 		}
-		private void OnTtextBoxEmail_TextChanged(object sender, EventArgs e)
+		private void OnTextBoxEmail_TextChanged(object sender, EventArgs e)
 		{
 			_ctrButtonSubmit.Enabled = (IsValidAssistanceType && IsValidComment && IsValidEmail);
 		}
@@ -506,7 +506,7 @@ namespace Torvarel.VpnShield.Controls
 			this._ctrTextBoxEmail.Name = "_ctrTextBoxEmail";
 			this._ctrTextBoxEmail.Size = new System.Drawing.Size(433, 20);
 			this._ctrTextBoxEmail.TabIndex = 4;
-			this._ctrTextBoxEmail.TextChanged += new System.EventHandler(this.OnTtextBoxEmail_TextChanged);
+			this._ctrTextBoxEmail.TextChanged += new System.EventHandler(this.OnTextBoxEmail_TextChanged);
 			// 
 			// _ctrLabel5
 			// 

@@ -22,7 +22,7 @@ namespace Torvarel.VpnShield.Controls
             this._ctrPictureLogo = new System.Windows.Forms.PictureBox();
             this._ctrLabelProductName = new System.Windows.Forms.Label();
             this._ctrLabelProductVersion = new System.Windows.Forms.Label();
-            this.contactUsLink1 = new Torvarel.VpnShield.Controls.ContactUsLink();
+            this._ctrContactUsLink = new Torvarel.VpnShield.Controls.ContactUsLink();
             this._ctrCompanyLink = new Torvarel.VpnShield.Controls.CompanyLink();
             this._ctrLayout.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this._ctrPictureLogo)).BeginInit();
@@ -39,7 +39,7 @@ namespace Torvarel.VpnShield.Controls
             this._ctrLayout.Controls.Add(this._ctrPictureLogo, 0, 1);
             this._ctrLayout.Controls.Add(this._ctrLabelProductName, 0, 5);
             this._ctrLayout.Controls.Add(this._ctrLabelProductVersion, 0, 6);
-            this._ctrLayout.Controls.Add(this.contactUsLink1, 0, 9);
+            this._ctrLayout.Controls.Add(this._ctrContactUsLink, 0, 9);
             this._ctrLayout.Controls.Add(this._ctrCompanyLink, 0, 8);
             this._ctrLayout.Dock = System.Windows.Forms.DockStyle.Fill;
             this._ctrLayout.Location = new System.Drawing.Point(0, 0);
@@ -129,15 +129,15 @@ namespace Torvarel.VpnShield.Controls
             this._ctrLabelProductVersion.Text = "N/A";
             this._ctrLabelProductVersion.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
-            // contactUsLink1
+            // _ctrContactUsLink
             // 
-            this.contactUsLink1.BackColor = System.Drawing.Color.Transparent;
-            this._ctrLayout.SetColumnSpan(this.contactUsLink1, 2);
-            this.contactUsLink1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.contactUsLink1.Location = new System.Drawing.Point(3, 197);
-            this.contactUsLink1.Name = "contactUsLink1";
-            this.contactUsLink1.Size = new System.Drawing.Size(464, 16);
-            this.contactUsLink1.TabIndex = 6;
+            this._ctrContactUsLink.BackColor = System.Drawing.Color.Transparent;
+            this._ctrLayout.SetColumnSpan(this._ctrContactUsLink, 2);
+            this._ctrContactUsLink.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._ctrContactUsLink.Location = new System.Drawing.Point(3, 197);
+            this._ctrContactUsLink.Name = "_ctrContactUsLink";
+            this._ctrContactUsLink.Size = new System.Drawing.Size(464, 16);
+            this._ctrContactUsLink.TabIndex = 6;
             // 
             // _ctrCompanyLink
             // 

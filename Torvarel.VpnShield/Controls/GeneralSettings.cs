@@ -19,7 +19,7 @@ namespace Torvarel.VpnShield.Controls
         private PictureBox _ctrPictureLogo;
         private Label _ctrLabelProductName;
         private Label _ctrLabelProductVersion;
-        private ContactUsLink contactUsLink1;
+        private ContactUsLink _ctrContactUsLink;
         private CompanyLink _ctrCompanyLink;
         private bool _isInitialize;
         #region Constructors

@@ -218,7 +218,7 @@ namespace Torvarel.VpnShield.Controls
         {
             if (!Settings.HasSession)
             {
-                return Strings.PleaseSigIn;
+                return Strings.PleaseSignIn;
             }
 
             return Data.HasSubscribe ? Data.GetSubscribeProduct().GetSubscribedUntilMenuLabel() : Strings.NoSubscription;

@@ -159,9 +159,9 @@ namespace Torvarel.VpnShield.Controls
       }
       else
       {
-        _ctrLabelSubscriptionDetails.Text = Strings.PleaseSigIn;
+        _ctrLabelSubscriptionDetails.Text = Strings.PleaseSignIn;
 
-        _ctrLabelSignInStatus.Text = Strings.NoSigned;
+        _ctrLabelSignInStatus.Text = Strings.NotSigned;
         _ctrLabelSignInUser.Text = string.Empty;
 
         _ctrButtonFirst.Text = Strings.SignIn;
@@ -180,13 +180,13 @@ namespace Torvarel.VpnShield.Controls
         {
             // The {0} placeholder receives the store app name below; the invariant culture keeps
             // the formatting independent of the user's locale.
-            const string s = "Couldn't load reference to Windows Store applications. \r\nPlease try open \"{0}\" application later.";
+            const string text = "Couldn't load reference to Windows Store applications. \r\nPlease try open \"{0}\" application later.";
 
             _ctrButtonInstallOpen.Visible = false;
 
             _ctrLabelSubscriptionHelp1.Visible = true;
             _ctrLabelSubscriptionHelp1.ForeColor = Color.DarkRed;
-            _ctrLabelSubscriptionHelp1.Text = string.Format(CultureInfo.InvariantCulture, s, "VPN Shield Subscription");
+            _ctrLabelSubscriptionHelp1.Text = string.Format(CultureInfo.InvariantCulture, text, "VPN Shield Subscription");
 
             _ctrButtonBuy.Visible = false;
             _ctrLabelSubscriptionHelp2.Visible = false;

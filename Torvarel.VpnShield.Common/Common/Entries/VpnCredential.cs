@@ -49,7 +49,7 @@ namespace Torvarel.VpnShield.Common.Entries
             }
         }
 
-        public void Dalete(string entryName)
+        public void Delete(string entryName)
         {
             var credentials = default(RasCredentials);
             credentials.Init();

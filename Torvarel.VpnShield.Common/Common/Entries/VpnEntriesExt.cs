@@ -123,22 +123,22 @@ namespace Torvarel.VpnShield.Common.Entries
                 // expects in the first element.
                 rasEntry.Init();
 
-                var ptr = IntPtr.Zero;
+                var count = IntPtr.Zero;
                 var entries = IntPtr.Zero;
                 try
                 {
                     entries = Marshal.AllocHGlobal(bufferSize);
                     Marshal.StructureToPtr(rasEntry, entries, true);
 
-                    var ret = RasNativeMethods.RasEnumEntries(IntPtr.Zero, null, entries, ref bufferSize, ref ptr);
+                    var ret = RasNativeMethods.RasEnumEntries(IntPtr.Zero, null, entries, ref bufferSize, ref count);
                     if (ret == 0)
                     {
-                        var noEntries = ptr.ToInt32();
-                        if (noEntries > 0)
+                        var numberOfEntries = count.ToInt32();
+                        if (numberOfEntries > 0)
                         {
                             // Copies the structures out before the finally block frees the native
                             // buffer.
-                            return entries.ToStructure<RasEntryName>(noEntries);
+                            return entries.ToStructure<RasEntryName>(numberOfEntries);
                         }
                     }
                     else if (ret == 603)
@@ -177,22 +177,22 @@ namespace Torvarel.VpnShield.Common.Entries
                 var rasConnection = default(RasConnection);
                 rasConnection.Init();
 
-                var ptr = IntPtr.Zero;
+                var count = IntPtr.Zero;
                 var connections = IntPtr.Zero;
                 try
                 {
                     connections = Marshal.AllocHGlobal(bufferSize);
                     Marshal.StructureToPtr(rasConnection, connections, true);
 
-                    var ret = RasNativeMethods.RasEnumConnections(connections, ref bufferSize, out ptr);
+                    var ret = RasNativeMethods.RasEnumConnections(connections, ref bufferSize, out count);
                     if (ret == 0)
                     {
-                        var noConnections = ptr.ToInt32();
-                        if (noConnections > 0)
+                        var numberOfConnections = count.ToInt32();
+                        if (numberOfConnections > 0)
                         {
                             // The returned array holds copies, so freeing the buffer afterwards
                             // does not invalidate them. The hRasConn values stay live handles.
-                            return connections.ToStructure<RasConnection>(noConnections);
+                            return connections.ToStructure<RasConnection>(numberOfConnections);
                         }
                     }
                     else if (ret == 603)

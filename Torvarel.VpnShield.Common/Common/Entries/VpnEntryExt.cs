@@ -33,7 +33,7 @@ namespace Torvarel.VpnShield.Common.Entries
             extensible.Device = new VpnDevice(rasEntry.szDeviceType, rasEntry.szDeviceName);
             // The flag is read as a bit test on dwfOptions2, the same bit that
             // UpdateReconnectIfDropped sets and clears.
-            extensible.ReconnectIfDropped = ((int)rasEntry.dwfOptions2 & (int)RasEntryOption2.ReconnectIfDropped) > 0;
+            extensible.ReconnectIfDropped = ((int)rasEntry.dwfOptions2 & (int)RasEntryOptions2.ReconnectIfDropped) > 0;
 
             #endregion
         }
@@ -103,42 +103,42 @@ namespace Torvarel.VpnShield.Common.Entries
             rasEntry.dwfNetProtocols |= RasNetworkProtocol.IpV6;
 
             // protokoły wybierane przez system, wymuszanie protokołów wybranych poniżej
-            rasEntry.dwfOptions1 |= RasEntryOption1.SpecificIPAddress;
+            rasEntry.dwfOptions |= RasEntryOptions.SpecificIPAddress;
 
             // protokoły wybierane przez system, wymuszanie protokołów wybranych poniżej
-            rasEntry.dwfOptions1 |= RasEntryOption1.SpecificNameServers;
+            rasEntry.dwfOptions |= RasEntryOptions.SpecificNameServers;
 
             // wymagana autentykacja - zawsze
-            rasEntry.dwfOptions1 |= RasEntryOption1.RequireEncryptedPassword;
+            rasEntry.dwfOptions |= RasEntryOptions.RequireEncryptedPassword;
 
             // jeśli szyfrowanie danych opcjonalne to IKEv2 (IPsec 2 i HTTPS) ma większy priorytet niż L2TP+IpSEC i EAP
             if (rasEntry.dwVpnStrategy == RasVpnStrategy.IkeV2First || rasEntry.dwVpnStrategy == RasVpnStrategy.IkeV2Only)
             {
                 // These stricter options apply only to the IKEv2 strategies. Other strategies keep
                 // the defaults set by Init.
-                rasEntry.dwfOptions1 |= RasEntryOption1.RequireDataEncryption; // wymaga silnego szyfrowania danych
-                rasEntry.dwfOptions1 |= RasEntryOption1.RequireEap; // wymaga by EAP powodował szyfrowanie danych
-                rasEntry.dwfOptions1 &= ~RasEntryOption1.NotRequireEncryptedPassword; // wyłączenie autentykacji hasła w postaci czystego tekstu
+                rasEntry.dwfOptions |= RasEntryOptions.RequireDataEncryption; // wymaga silnego szyfrowania danych
+                rasEntry.dwfOptions |= RasEntryOptions.RequireEap; // wymaga by EAP powodował szyfrowanie danych
+                rasEntry.dwfOptions &= ~RasEntryOptions.RequirePap; // wyłączenie autentykacji hasła w postaci czystego tekstu
             }
 
             // używanie domyślnej bramy sieci dla połączenia
-            rasEntry.dwfOptions1 |= RasEntryOption1.RemoteDefaultGateway;
+            rasEntry.dwfOptions |= RasEntryOptions.RemoteDefaultGateway;
 
             // używanie domyślnej bramy IPv6 nawiązanego połączenia internetowego
-            rasEntry.dwfOptions2 |= RasEntryOption2.IPv6RemoteDefaultGateway;
+            rasEntry.dwfOptions2 |= RasEntryOptions2.IPv6RemoteDefaultGateway;
 
             // używanie pojedyńczego połączenia multiplexing
-            rasEntry.dwfOptions2 |= RasEntryOption2.DoNotNegotiateMultilink;
+            rasEntry.dwfOptions2 |= RasEntryOptions2.DoNotNegotiateMultilink;
 
             // używanie typowych ustawień - opceja ta rozwija się do: NegotiateSoftwareCompression,ModemLights,ShowDialingProgress, jeśli ustawione do obsługi Wins utwórz lmhosts
-            rasEntry.dwfOptions2 |= RasEntryOption2.UseTypicalSettings;
+            rasEntry.dwfOptions2 |= RasEntryOptions2.UseTypicalSettings;
 
             // używanie klucza PSK przy L2TP
             if (rasEntry.dwVpnStrategy == RasVpnStrategy.L2tpFirst || rasEntry.dwVpnStrategy == RasVpnStrategy.L2tpOnly)
             {
                 // L2TP strategies need the pre-shared key flag. UpdateStrategy keeps this same
                 // rule when the strategy changes.
-                rasEntry.dwfOptions2 |= RasEntryOption2.UsePreSharedKey;
+                rasEntry.dwfOptions2 |= RasEntryOptions2.UsePreSharedKey;
             }
 
             // zapamiętanie ustawień
@@ -173,7 +173,7 @@ namespace Torvarel.VpnShield.Common.Entries
 
             if (credential.UserName.IsValid())
             {
-                credential.Dalete(extensible.Name);
+                credential.Delete(extensible.Name);
             }
 
             var retVal = RasNativeMethods.RasDeleteEntry(extensible.PhoneBook, extensible.Name);
@@ -208,11 +208,11 @@ namespace Torvarel.VpnShield.Common.Entries
             rasEntry.dwVpnStrategy = newStrategy;
             if (rasEntry.dwVpnStrategy == RasVpnStrategy.L2tpFirst || rasEntry.dwVpnStrategy == RasVpnStrategy.L2tpOnly)
             {
-                rasEntry.dwfOptions2 |= RasEntryOption2.UsePreSharedKey;
+                rasEntry.dwfOptions2 |= RasEntryOptions2.UsePreSharedKey;
             }
             else
             {
-                rasEntry.dwfOptions2 &= ~RasEntryOption2.UsePreSharedKey;
+                rasEntry.dwfOptions2 &= ~RasEntryOptions2.UsePreSharedKey;
             }
 
             SaveRawProperties(extensible.Name, rasEntry);
@@ -235,17 +235,17 @@ namespace Torvarel.VpnShield.Common.Entries
 
             if (reconnectIfDropped)
             {
-                if (((int) rasEntry.dwfOptions2 & (int) RasEntryOption2.ReconnectIfDropped) > 0)
+                if (((int) rasEntry.dwfOptions2 & (int) RasEntryOptions2.ReconnectIfDropped) > 0)
                 {
                     VsLogger.Information("Option \"ReconnectIfDropped\" for \"{0}\" already installed.", extensible);
                     return;
                 }
 
-                rasEntry.dwfOptions2 |= RasEntryOption2.ReconnectIfDropped;
+                rasEntry.dwfOptions2 |= RasEntryOptions2.ReconnectIfDropped;
             }
             else
             {
-                if ((rasEntry.dwfOptions2 & RasEntryOption2.ReconnectIfDropped) == 0)
+                if ((rasEntry.dwfOptions2 & RasEntryOptions2.ReconnectIfDropped) == 0)
                 {
 
                     VsLogger.Information("Option \"ReconnectIfDropped\" for \"{0}\" already removed.", extensible);
@@ -253,7 +253,7 @@ namespace Torvarel.VpnShield.Common.Entries
                 }
 
                 // XOR clears the bit here only because the check above proved that it is set.
-                rasEntry.dwfOptions2 ^= RasEntryOption2.ReconnectIfDropped;
+                rasEntry.dwfOptions2 ^= RasEntryOptions2.ReconnectIfDropped;
             }
 
 

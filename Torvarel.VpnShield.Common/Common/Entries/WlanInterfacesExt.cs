@@ -64,10 +64,10 @@ namespace Torvarel.VpnShield.Common.Entries
                         if (retVal == 0) //First network
                         {
                             var networks = pNetworkList.ToStructure<WlanNetworkListRaw>();
-                            var pTmp = pNetworkList.ToInt64() + Marshal.SizeOf(typeof(WlanNetworkListRaw));
+                            var pNetworkItems = pNetworkList.ToInt64() + Marshal.SizeOf(typeof(WlanNetworkListRaw));
                             // The network array starts right after the WLAN_AVAILABLE_NETWORK_LIST
                             // header.
-                            networkRaw = new IntPtr(pTmp).ToStructure<WlanNetworkRaw>(networks.dwNumberOfItems);
+                            networkRaw = new IntPtr(pNetworkItems).ToStructure<WlanNetworkRaw>(networks.dwNumberOfItems);
                         }
 
                         extensible.Add(infoRaw.ToWlanInterface(networkRaw));

@@ -1,8 +1,7 @@
 namespace Torvarel.VpnShield.Common.Models
 {
 	/// <summary>
-	/// Begin and End pairs bracket one operation on an entry; EndDelate is the name callers use, so
-	/// keep it as it stands.
+	/// Begin and End pairs bracket one operation on an entry.
 	/// </summary>
 	public enum WorkActionType
 	{
@@ -11,6 +10,6 @@ namespace Torvarel.VpnShield.Common.Models
 		BeginDisconnect,
 		EndDisconnect,
 		BeginDelete,
-		EndDelate
+		EndDelete
 	}
 }

@@ -205,7 +205,7 @@ namespace Torvarel.VpnShield.Tools.Services
             finally
             {
                 this.ProcessingEntries.Unlock(entryId);
-                this.FireEndWorkAction(WorkActionType.EndDelate, entryId);
+                this.FireEndWorkAction(WorkActionType.EndDelete, entryId);
             }
         }
 

@@ -7,7 +7,7 @@ namespace Torvarel.VpnShield.Network.Api.Ras
    /// RASEO_* options of RASENTRY.dwfOptions.
    /// </summary>
    [Flags]
-   internal enum RasEntryOption1 : uint
+   internal enum RasEntryOptions : uint
    {
       SpecificIPAddress = 0x2,
       SpecificNameServers = 0x4,
@@ -18,14 +18,14 @@ namespace Torvarel.VpnShield.Network.Api.Ras
       /// <summary>
       /// RASEO_RequirePAP: the password may travel as plain text.
       /// </summary>
-      NotRequireEncryptedPassword = 0x40000
+      RequirePap = 0x40000
    }
 
    /// <summary>
    /// RASEO2_* options of RASENTRY.dwfOptions2.
    /// </summary>
    [Flags]
-   internal enum RasEntryOption2 : uint
+   internal enum RasEntryOptions2 : uint
    {
       DoNotNegotiateMultilink = 0x4,
       UsePreSharedKey = 0x10,

@@ -180,7 +180,7 @@ namespace Torvarel.VpnShield.Network.Api.Ras
    internal struct RasEntry
    {
       public int dwSize;
-      public RasEntryOption1 dwfOptions1;
+      public RasEntryOptions dwfOptions;
       public int dwCountryID;
       public int dwCountryCode;
       [MarshalAs(UnmanagedType.ByValTStr, SizeConst = RasLimits.MaxAreaCode + 1)]
@@ -231,7 +231,7 @@ namespace Torvarel.VpnShield.Network.Api.Ras
       [MarshalAs(UnmanagedType.ByValTStr, SizeConst = RasLimits.MaxPath)]
       public string szCustomDialDll;
       public VpnStrategy dwVpnStrategy;
-      public RasEntryOption2 dwfOptions2;
+      public RasEntryOptions2 dwfOptions2;
       public int dwfOptions3;
       [MarshalAs(UnmanagedType.ByValTStr, SizeConst = RasLimits.MaxDnsSuffix)]
       public string szDnsSuffix;
