@@ -80,15 +80,15 @@ namespace Torvarel.VpnShield
 
                 // Settings register first so the logger level is set before the other services
                 // start and log.
-                var settingsService = VsServicesLocator.GetService<Common.ISettingsService>();
+                var settingsService = VsServicesLocator.GetService<ISettingsService>();
                 settingsService.RegisterService();
                 VsLogger.Configure(settingsService.LoggerLevel);
 
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().RegisterService();
-                VsServicesLocator.GetService<Common.IVpnWatcherService>().RegisterService();
-                VsServicesLocator.GetService<Common.IDataManagerService>().RegisterService();
-                VsServicesLocator.GetService<Common.IStatisticsService>().RegisterService();
-                VsServicesLocator.GetService<Common.IAppStateService>().RegisterService();
+                VsServicesLocator.GetService<IWlanWatcherService>().RegisterService();
+                VsServicesLocator.GetService<IVpnWatcherService>().RegisterService();
+                VsServicesLocator.GetService<IDataManagerService>().RegisterService();
+                VsServicesLocator.GetService<IStatisticsService>().RegisterService();
+                VsServicesLocator.GetService<IAppStateService>().RegisterService();
             }
             catch (Exception ex)
             {
@@ -106,14 +106,14 @@ namespace Torvarel.VpnShield
 
                 // Shutdown order differs from startup: the data manager stops first and settings
                 // stop last.
-                VsServicesLocator.GetService<Common.IDataManagerService>().UnregisterService();
+                VsServicesLocator.GetService<IDataManagerService>().UnregisterService();
 
-                VsServicesLocator.GetService<Common.IAppStateService>().UnregisterService();
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().UnregisterService();
-                VsServicesLocator.GetService<Common.IVpnWatcherService>().UnregisterService();
-                VsServicesLocator.GetService<Common.IStatisticsService>().UnregisterService();
+                VsServicesLocator.GetService<IAppStateService>().UnregisterService();
+                VsServicesLocator.GetService<IWlanWatcherService>().UnregisterService();
+                VsServicesLocator.GetService<IVpnWatcherService>().UnregisterService();
+                VsServicesLocator.GetService<IStatisticsService>().UnregisterService();
 
-                VsServicesLocator.GetService<Common.ISettingsService>().UnregisterService();
+                VsServicesLocator.GetService<ISettingsService>().UnregisterService();
             }
             catch (Exception ex)
             {
@@ -139,7 +139,7 @@ namespace Torvarel.VpnShield
 
         private static void OnApplication_Exception(Exception ex)
         {
-            VsServicesLocator.GetService<Common.IAppStateService>().HandleException(ex);
+            VsServicesLocator.GetService<IAppStateService>().HandleException(ex);
 
             if (VsApplication.IsDevEnvironment)
             {

@@ -208,7 +208,7 @@ namespace Torvarel.VpnShield
             // SelectTab has updated _currSelTab through SelectedIndexChanged by this point, so the
             // action goes to the newly shown tab.
             if (action != null)
-                _currSelTab.DoAction(action.ToString());
+                _currSelTab.DoAction(action);
         }
 
         private void OnCtrTabs_SelectedIndexChanged(object sender, EventArgs e)

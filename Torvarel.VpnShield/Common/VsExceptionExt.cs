@@ -12,7 +12,7 @@ namespace Torvarel.VpnShield.Common
         /// </summary>
         /// <param name="extensible">object that is implicitly passed into this method</param>
         /// <returns>The formated message</returns>
-        public static string GetFormatedMessage(this VpnShield.Common.VsException extensible)
+        public static string GetFormatedMessage(this VsException extensible)
         {
             // Chooses a user message by error type. Any type without its own text falls back to
             // the exception's own message.
@@ -21,7 +21,7 @@ namespace Torvarel.VpnShield.Common
                 case VsErrorType.LaunchTaskNotCreated:
                     // A launch task error needs no entry, so it returns a fixed text with no
                     // lookup.
-                    return VpnShield.Strings.ErrorCreateDeleteLaunchTask;
+                    return Strings.ErrorCreateDeleteLaunchTask;
 
                 default:
                     {
@@ -31,31 +31,29 @@ namespace Torvarel.VpnShield.Common
                         // entry for EntryId.
                         if (entryName.IsNotValid())
                         {
-                            var SourceEntry = VsServicesLocator.GetService<IDataService>().GetCachedEntry(extensible.EntryId);
-
-                            entryName = SourceEntry.Name;
+                            entryName = VsServicesLocator.GetService<IDataService>().GetCachedEntry(extensible.EntryId).Name;
                         }
 
                         // Only these four types get an entry-specific template. Other types still
                         // do the lookup above but then return Message.
                         if (VsErrorType.CreateVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotCreateVpnTpl, entryName);
+                            return string.Format(CultureInfo.InvariantCulture, Strings.ErrorCannotCreateVpnTpl, entryName);
                         }
 
                         if (VsErrorType.DeleteVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDeleteVpnTpl, entryName);
+                            return string.Format(CultureInfo.InvariantCulture, Strings.ErrorCannotDeleteVpnTpl, entryName);
                         }
 
                         if (VsErrorType.ConnectVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotConnectVpnTpl, entryName);
+                            return string.Format(CultureInfo.InvariantCulture, Strings.ErrorCannotConnectVpnTpl, entryName);
                         }
 
                         if (VsErrorType.DisconnectVpn == extensible.ErrorType)
                         {
-                            return string.Format(CultureInfo.InvariantCulture, VpnShield.Strings.ErrorCannotDisconnectVpnTpl, entryName);
+                            return string.Format(CultureInfo.InvariantCulture, Strings.ErrorCannotDisconnectVpnTpl, entryName);
                         }
                     }
 

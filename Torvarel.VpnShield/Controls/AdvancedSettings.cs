@@ -125,7 +125,7 @@ namespace Torvarel.VpnShield.Controls
 				var strategy = Settings.DefaultVpnStrategy;
 				// First throws if the saved strategy has no item, so every VpnStrategyUi value
 				// saved in Settings must appear in the list InitStrategies builds.
-				_ctrComboBoxVpnTypes.SelectedItem = _ctrComboBoxVpnTypes.Items.Cast<PairRecord>().First(item => object.Equals((VpnStrategyUi)item.Value, strategy));
+				_ctrComboBoxVpnTypes.SelectedItem = _ctrComboBoxVpnTypes.Items.Cast<PairRecord>().First(item => object.Equals(item.Value, strategy));
 			}
 			finally
 			{				

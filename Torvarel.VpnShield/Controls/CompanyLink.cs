@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Globalization;
-using WinForms = System.Windows.Forms;
 
 namespace Torvarel.VpnShield.Controls
 {
@@ -39,7 +38,7 @@ namespace Torvarel.VpnShield.Controls
         #endregion
         #region Events Handlers: Forms | Events | Other
 
-        void OnLinkCompany_LinkClicked(object sender, WinForms.LinkLabelLinkClickedEventArgs e)
+        void OnLinkCompany_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The returned Process may be null when the shell opens the page; disposing it frees
             // the handle without waiting.

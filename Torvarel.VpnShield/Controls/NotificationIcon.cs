@@ -71,10 +71,10 @@ namespace Torvarel.VpnShield.Controls
                 _iconProcessingTimer.Elapsed += OnPerformUpdateIconProcessing;
                 _iconProcessingTimer.Start();
 
-                VsServicesLocator.GetService<Common.IVpnWatcherService>().OnStateChanged += OnVpnState_Changed;
+                VsServicesLocator.GetService<IVpnWatcherService>().OnStateChanged += OnVpnState_Changed;
 
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().OnLanStateChanged += OnLanState_Changed;
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().OnWlanStateChanged += OnWlanState_Changed;
+                VsServicesLocator.GetService<IWlanWatcherService>().OnLanStateChanged += OnLanState_Changed;
+                VsServicesLocator.GetService<IWlanWatcherService>().OnWlanStateChanged += OnWlanState_Changed;
 
 
                 DataManager.OnBeginWorkAction += OnBeginWorkAction;
@@ -98,10 +98,10 @@ namespace Torvarel.VpnShield.Controls
         {
             if (disposing)
             {
-                VsServicesLocator.GetService<Common.IVpnWatcherService>().OnStateChanged -= OnVpnState_Changed;
+                VsServicesLocator.GetService<IVpnWatcherService>().OnStateChanged -= OnVpnState_Changed;
 
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().OnLanStateChanged -= OnLanState_Changed;
-                VsServicesLocator.GetService<Common.IWlanWatcherService>().OnWlanStateChanged -= OnWlanState_Changed;
+                VsServicesLocator.GetService<IWlanWatcherService>().OnLanStateChanged -= OnLanState_Changed;
+                VsServicesLocator.GetService<IWlanWatcherService>().OnWlanStateChanged -= OnWlanState_Changed;
 
 
                 DataManager.OnBeginWorkAction -= OnBeginWorkAction;
@@ -297,7 +297,7 @@ namespace Torvarel.VpnShield.Controls
         #endregion
         #region Events Handlers: Forms | Events | Timers
 
-        private void OnAppCriticalIssue(object sender, GenericEventArgs<Common.VsException> args)
+        private void OnAppCriticalIssue(object sender, GenericEventArgs<VsException> args)
         {
             UpdateIconSafe(NotificationType.CriticalIssue, args.Value.GetFormatedMessage());
         }
@@ -318,7 +318,7 @@ namespace Torvarel.VpnShield.Controls
             UpdateIconSafe(NotificationType.LogOut);
         }
 
-        private void OnSubscribe_Changed(object sender, GenericEventArgs<Common.Models.Subscription> args)
+        private void OnSubscribe_Changed(object sender, GenericEventArgs<Subscription> args)
         {
             UpdateIconSafe(NotificationType.Subscribe);
         }

@@ -265,7 +265,7 @@ namespace Torvarel.VpnShield.Controls
 
     private void OnButtonSignOut_Click(object sender, EventArgs e)
     {
-      var message = null as string;
+      string message = null;
 
       try
       {

@@ -33,7 +33,7 @@ namespace Torvarel.VpnShield.Common.Entries
             extensible.Device = new VpnDevice(rasEntry.szDeviceType, rasEntry.szDeviceName);
             // The flag is read as a bit test on dwfOptions2, the same bit that
             // UpdateReconnectIfDropped sets and clears.
-            extensible.ReconnectIfDropped = ((int)rasEntry.dwfOptions2 & (int)RasEntryOptions2.ReconnectIfDropped) > 0;
+            extensible.ReconnectIfDropped = (rasEntry.dwfOptions2 & RasEntryOptions2.ReconnectIfDropped) != 0;
 
             #endregion
         }
@@ -235,7 +235,7 @@ namespace Torvarel.VpnShield.Common.Entries
 
             if (reconnectIfDropped)
             {
-                if (((int) rasEntry.dwfOptions2 & (int) RasEntryOptions2.ReconnectIfDropped) > 0)
+                if ((rasEntry.dwfOptions2 & RasEntryOptions2.ReconnectIfDropped) != 0)
                 {
                     VsLogger.Information("Option \"ReconnectIfDropped\" for \"{0}\" already installed.", extensible);
                     return;

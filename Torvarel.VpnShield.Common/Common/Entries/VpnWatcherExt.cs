@@ -53,13 +53,9 @@ namespace Torvarel.VpnShield.Common.Entries
                     WaitObject = autoEvent
                 };
 
-                var callback =
-                    new WaitOrTimerCallback(
-                        (pState, pTimedOut) => OnRasNotification(pState, pTimedOut));
-
                 // The timeout of -1 means wait forever, and false means the wait is not one-shot,
                 // so the callback fires on each signal.
-                state.WaitHandle = ThreadPool.RegisterWaitForSingleObject(autoEvent, callback, state, -1, false);
+                state.WaitHandle = ThreadPool.RegisterWaitForSingleObject(autoEvent, OnRasNotification, state, -1, false);
 
                 extensible.StateObjects.Add(state);
             }

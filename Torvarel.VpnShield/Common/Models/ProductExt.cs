@@ -15,11 +15,9 @@ namespace Torvarel.VpnShield.Common.Models
         /// <returns>The display expiration date.</returns>
         public static string GetDisplayExpirationDate(this Product extensible)
         {
-            Product product = extensible;
-
             // The month name follows the current culture. For example, 5 March 2025 shows as "5
             // MMM 2025" with the culture's month abbreviation.
-            return product.ExpirationDate.ToString("d MMM yyyy");
+            return extensible.ExpirationDate.ToString("d MMM yyyy");
         }
 
         /// <summary>
@@ -29,16 +27,14 @@ namespace Torvarel.VpnShield.Common.Models
         /// <returns>The days left.</returns>
         public static double GetDaysLeft(this Product extensible)
         {
-            Product product = extensible;
-
             double daysLeft = 0.0;
             // An unset date (MinValue) or a past date gives 0. The result is never negative, and
             // callers treat 0 as expired.
-            if ((product.ExpirationDate != DateTime.MinValue) && (product.ExpirationDate > DateTime.UtcNow))
+            if ((extensible.ExpirationDate != DateTime.MinValue) && (extensible.ExpirationDate > DateTime.UtcNow))
             {
                 // The date is compared with UtcNow, so ExpirationDate is taken as a UTC time. The
                 // result is fractional, for example 2.75 days.
-                daysLeft = (product.ExpirationDate - DateTime.UtcNow).TotalDays;
+                daysLeft = (extensible.ExpirationDate - DateTime.UtcNow).TotalDays;
             }
 
             return daysLeft;
@@ -51,9 +47,7 @@ namespace Torvarel.VpnShield.Common.Models
         /// <returns>The display days left.</returns>
         public static string GetDisplayDaysLeft(this Product extensible)
         {
-            Product product = extensible;
-
-            double daysLeft = product.GetDaysLeft();
+            double daysLeft = extensible.GetDaysLeft();
 
             // A whole day or more is truncated, so 2.75 shows as "2".
             if (daysLeft >= 1.0)
@@ -78,9 +72,7 @@ namespace Torvarel.VpnShield.Common.Models
         /// <returns>The display subscribed until form.</returns>
         public static string GetSubscribedUntilFormLabel(this Product extensible)
         {
-            Product product = extensible;
-
-            double daysLeft = product.GetDaysLeft();
+            double daysLeft = extensible.GetDaysLeft();
             // Zero covers both an expired product and one with no expiration date set.
             if (daysLeft <= 0.0)
             {
@@ -90,7 +82,7 @@ namespace Torvarel.VpnShield.Common.Models
 
             // The expiration date and the days-left text are nested into one template, for example
             // "5 Mar 2025" with "2" days left.
-            return string.Format(CultureInfo.InvariantCulture, Strings.SubscriptionValidTpl, product.GetDisplayExpirationDate(), string.Format(CultureInfo.InvariantCulture, Strings.DaysLeftTpl, product.GetDisplayDaysLeft()));
+            return string.Format(CultureInfo.InvariantCulture, Strings.SubscriptionValidTpl, extensible.GetDisplayExpirationDate(), string.Format(CultureInfo.InvariantCulture, Strings.DaysLeftTpl, extensible.GetDisplayDaysLeft()));
         }
 
         /// <summary>
@@ -100,9 +92,7 @@ namespace Torvarel.VpnShield.Common.Models
         /// <returns>The display subscribed until menu.</returns>
         public static string GetSubscribedUntilMenuLabel(this Product extensible)
         {
-            Product product = extensible;
-
-            double daysLeft = product.GetDaysLeft();
+            double daysLeft = extensible.GetDaysLeft();
             if (daysLeft <= 0.0)
             {
                 // product expired
@@ -110,7 +100,7 @@ namespace Torvarel.VpnShield.Common.Models
             }
 
             // Same as the form label, but it uses the menu template.
-            return string.Format(CultureInfo.InvariantCulture, Strings.SubscribedUntilMenuTpl, product.GetDisplayExpirationDate(), string.Format(Strings.DaysLeftTpl, product.GetDisplayDaysLeft()));
+            return string.Format(CultureInfo.InvariantCulture, Strings.SubscribedUntilMenuTpl, extensible.GetDisplayExpirationDate(), string.Format(Strings.DaysLeftTpl, extensible.GetDisplayDaysLeft()));
         }
     }
 }

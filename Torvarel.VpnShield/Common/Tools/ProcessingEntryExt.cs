@@ -26,9 +26,7 @@ namespace Torvarel.VpnShield.Common.Tools
 
             // Reads the name from the cached entry only, and uses nothing else from the processing
             // entry.
-            VpnEntryInfo SourceEntry = VsServicesLocator.GetService<IDataService>().GetCachedEntry(entryId);
-
-            return SourceEntry.Name;
+            return VsServicesLocator.GetService<IDataService>().GetCachedEntry(entryId).Name;
         }
     }
 }

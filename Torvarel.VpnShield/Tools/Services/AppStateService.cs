@@ -109,46 +109,18 @@ namespace Torvarel.VpnShield.Tools.Services
 
         #region AppCriticalIssue Event
 
-        private EventHandler<GenericEventArgs<VsException>> mOnAppCriticalIssue;
-
-        public event EventHandler<GenericEventArgs<VsException>> OnAppCriticalIssue
-        {
-            add
-            {
-                EventHandler<GenericEventArgs<VsException>> appCriticalIssue;
-                EventHandler<GenericEventArgs<VsException>> value2;
-                do
-                {
-                    appCriticalIssue = mOnAppCriticalIssue;
-                    // Lock-free subscription: retries until the field still holds the value read,
-                    // so concurrent add and remove calls are not lost.
-                    value2 = (EventHandler<GenericEventArgs<VsException>>)Delegate.Combine(appCriticalIssue, value);
-                } while (Interlocked.CompareExchange(ref mOnAppCriticalIssue, value2, appCriticalIssue) != appCriticalIssue);
-            }
-            remove
-            {
-                EventHandler<GenericEventArgs<VsException>> appCriticalIssue;
-                EventHandler<GenericEventArgs<VsException>> value2;
-                do
-                {
-                    appCriticalIssue = mOnAppCriticalIssue;
-                    // Same compare-and-swap loop as add, for removal.
-                    value2 = (EventHandler<GenericEventArgs<VsException>>)Delegate.Remove(appCriticalIssue, value);
-                } while (Interlocked.CompareExchange(ref mOnAppCriticalIssue, value2, appCriticalIssue) != appCriticalIssue);
-            }
-        }
+        public event EventHandler<GenericEventArgs<VsException>> OnAppCriticalIssue;
 
         private void FireAppCriticalIssue(VsException data)
         {
-            var appCriticalIssue = mOnAppCriticalIssue;
+            var appCriticalIssue = OnAppCriticalIssue;
             if (appCriticalIssue != null)
             {
                 try
                 {
                     //! IMPORTANT: Try to dispatch event from the separate thread. Otherwise application
                     //! may freeze when communication channel is closing.
-                    WaitCallback waiCallback = (state) => appCriticalIssue.DynamicInvoke(this, new GenericEventArgs<VsException>(data));
-                    ThreadPool.QueueUserWorkItem(waiCallback);
+                    ThreadPool.QueueUserWorkItem(state => appCriticalIssue.DynamicInvoke(this, new GenericEventArgs<VsException>(data)));
                 }
                 catch (Exception exc)
                 {
@@ -161,43 +133,18 @@ namespace Torvarel.VpnShield.Tools.Services
 
         #region SubscribeExpired Event
 
-        private EventHandler<GenericEventArgs<Subscription>> mOnSubscribeExpired;
-
-        public event EventHandler<GenericEventArgs<Subscription>> OnSubscribeExpired
-        {
-            add
-            {
-                EventHandler<GenericEventArgs<Subscription>> subscribeExpired;
-                EventHandler<GenericEventArgs<Subscription>> value2;
-                do
-                {
-                    subscribeExpired = mOnSubscribeExpired;
-                    value2 = (EventHandler<GenericEventArgs<Subscription>>)Delegate.Combine(subscribeExpired, value);
-                } while (Interlocked.CompareExchange(ref mOnSubscribeExpired, value2, subscribeExpired) != subscribeExpired);
-            }
-            remove
-            {
-                EventHandler<GenericEventArgs<Subscription>> subscribeExpired;
-                EventHandler<GenericEventArgs<Subscription>> value2;
-                do
-                {
-                    subscribeExpired = mOnSubscribeExpired;
-                    value2 = (EventHandler<GenericEventArgs<Subscription>>)Delegate.Remove(subscribeExpired, value);
-                } while (Interlocked.CompareExchange(ref mOnSubscribeExpired, value2, subscribeExpired) != subscribeExpired);
-            }
-        }
+        public event EventHandler<GenericEventArgs<Subscription>> OnSubscribeExpired;
 
         private void FireSubscribeExpired()
         {
-            var subscribeExpired = mOnSubscribeExpired;
+            var subscribeExpired = OnSubscribeExpired;
             if (subscribeExpired != null)
             {
                 try
                 {
                     //! IMPORTANT: Try to dispatch event from the separate thread. Otherwise application
                     //! may freeze when communication channel is closing.
-                    WaitCallback waiCallback = (state) => subscribeExpired.DynamicInvoke(this, new GenericEventArgs<Subscription>());
-                    ThreadPool.QueueUserWorkItem(waiCallback);
+                    ThreadPool.QueueUserWorkItem(state => subscribeExpired.DynamicInvoke(this, new GenericEventArgs<Subscription>()));
                 }
                 catch (Exception exc)
                 {
@@ -385,8 +332,8 @@ namespace Torvarel.VpnShield.Tools.Services
                 var helper = new RetryHelper(3, -1);
                 helper.TryDoIt(attempt =>
                 {
-                    if (Common.VsLogger.IsDebugEnabled)
-                        Common.VsLogger.Debug("AppStateService.ReconnectAutomatically: Begin reconnect dropped VPN profile. \r\n\tEntry: {0} \r\n\tAttempt: {1}", activeEntry, attempt);
+                    if (VsLogger.IsDebugEnabled)
+                        VsLogger.Debug("AppStateService.ReconnectAutomatically: Begin reconnect dropped VPN profile. \r\n\tEntry: {0} \r\n\tAttempt: {1}", activeEntry, attempt);
 
                     try
                     {
@@ -403,7 +350,7 @@ namespace Torvarel.VpnShield.Tools.Services
                         }
                         else
                         {
-                            Common.VsLogger.Warning("ReconnectAutomatically: Reconnect dropped VPN profile failed.\r\n\tEntry: {0} \r\n\tAttempt: {1}\r\n{2}", activeEntry, attempt, exc);
+                            VsLogger.Warning("ReconnectAutomatically: Reconnect dropped VPN profile failed.\r\n\tEntry: {0} \r\n\tAttempt: {1}\r\n{2}", activeEntry, attempt, exc);
                         }
 
                         return true;

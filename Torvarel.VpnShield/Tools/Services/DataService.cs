@@ -183,8 +183,7 @@ namespace Torvarel.VpnShield.Tools.Services
         {
             // Decrypts and deserializes on every call, so callers repeating it pay that cost each
             // time.
-            var result = VsSerializer.FromJsonDecrypt<Subscription>(Settings.DefaultProfile);
-            return result;
+            return VsSerializer.FromJsonDecrypt<Subscription>(Settings.DefaultProfile);
         }
 
         public Profile GetSubscribeProfile()

@@ -389,7 +389,7 @@ namespace Torvarel.VpnShield.Tools.Services
             return
                 Raw.CreatedVpnProfileIds.Count == 0 ?
                 new Guid[0] :
-                Raw.CreatedVpnProfileIds.Cast<Guid>().ToArray();
+                Raw.CreatedVpnProfileIds.ToArray();
         }
 
         public bool IsDefinedVpn(Guid entryId)
